@@ -1,0 +1,31 @@
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Volo.Abp;
+using Volo.Abp.Application.Dtos;
+using QuaviNia.XTime.Result;
+using QuaviNia.XTime.Shop.Admin;
+using QuaviNia.XTime.Shop.Shop.Admin;
+using QuaviNia.XTime.Shop.Shop.Admin.Dtos;
+
+namespace QuaviNia.XTime.Store.Store;
+
+[Area("store")]
+[RemoteService(Name = StoreRemoteServiceConsts.RemoteServiceName)]
+[Route("api/store/admin/store-goods")]
+[Authorize("Store.Admin.StoreGoods")]
+public class StoreGoodsAdminController : StoreController
+{
+    /// <summary>
+    /// 店铺商品管理
+    /// </summary>
+    protected readonly IStoreGoodsAdminAppService _storeGoodsAdminAppService;
+    /// <summary>
+    /// The class-level Store.Admin.StoreGoods policy guards the controller, which exposes no
+    /// actions yet.
+    /// </summary>
+    public StoreGoodsAdminController(IStoreGoodsAdminAppService storeGoodsAdminAppService)
+    {
+        _storeGoodsAdminAppService = storeGoodsAdminAppService;
+    }
+}
