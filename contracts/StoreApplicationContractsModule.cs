@@ -24,3 +24,13 @@ namespace QuaviNia.XTime.Store.Localization
     {
     }
 }
+
+namespace QuaviNia.XTime.Store.Store
+{
+    public enum StoreUserStatus
+    {
+        Pending = 0,
+        Approved = 1,
+        Rejected = 2
+    }
+}
