@@ -1,0 +1,59 @@
+using QuaviNia.XTime.Store.Store.Admin.Dtos;
+using QuaviNia.XTime.Store.Store.Public.Dtos;
+using Volo.Abp.Application.Dtos;
+
+namespace QuaviNia.XTime.Store.Store
+{
+    public class StoresDto { }
+    public class StoresPageRequestDto : PagedResultRequestDto { }
+    public class StoresPageDto { }
+    public class StoresCreateDto { }
+    public class StoresCreateResponseDto { }
+    public class StoresUpdateDto { }
+    public class StoresUpdateResponseDto { }
+}
+
+namespace QuaviNia.XTime.Store.Store.Admin
+{
+    public interface IStoresAdminAppService
+    {
+        Task<StoresDto> GetAsync(Guid id);
+        Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input);
+        Task<StoresCreateResponseDto> InsertAsync(StoresCreateDto input);
+        Task<StoresUpdateResponseDto> UpdateAsync(Guid id, StoresUpdateDto input);
+        Task UpdateIsHotAsync(Guid id, StoresIsHotUpdateDto input);
+        Task UpdateIsTopAsync(Guid id, StoresIsTopUpdateDto input);
+    }
+}
+
+namespace QuaviNia.XTime.Store.Store.Admin.Dtos
+{
+    public class StoresIsHotUpdateDto { }
+    public class StoresIsTopUpdateDto { }
+}
+
+namespace QuaviNia.XTime.Store.Store.Public
+{
+    public interface IStoresPublicAppService
+    {
+        Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input);
+        Task<PagedResultDto<StoresSpecialColumnsPageResponseDto>> GetSpecialColumnPageAsync(StoresPageRequestDto input);
+        Task<StoresDto> SelectAsync(Guid id);
+        Task UpdateViewCountAsync(Guid id, int count);
+    }
+}
+
+namespace QuaviNia.XTime.Store.Store.Public.Dtos
+{
+    public class StoresSpecialColumnsPageResponseDto { }
+}
+
+namespace QuaviNia.XTime.Store.Store.Store
+{
+    public interface IStoresStoreAppService
+    {
+        Task<StoresDto> GetAsync();
+        Task<StoresCreateResponseDto> InsertAsync(StoresCreateDto input);
+        Task<StoresUpdateResponseDto> UpdateAsync(StoresUpdateDto input);
+    }
+}
