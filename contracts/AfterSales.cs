@@ -1,0 +1,25 @@
+using QuaviNia.XTime.Shop.Order.Dto.Admin;
+using QuaviNia.XTime.Shop.Shop.Dto.ShopAfterSalesOrder;
+using QuaviNia.XTime.Store.Store.App.Dtos;
+
+namespace QuaviNia.XTime.Store.Store
+{
+    public interface IStoreAfterSalesOrdersAdminService
+    {
+        Task<AfterSaleStatusChangeResponseDto> AfterSaleStatusChangeAsync(Guid id, AfterSaleStatusChangeRequestDto input);
+    }
+}
+
+namespace QuaviNia.XTime.Store.Store.App
+{
+    public interface IStoreAfterSalesOrdersAppService
+    {
+        Task<CreateShopAfterSalesOrderResponseDto> StoreCreateAfterSalesOrderAsync(CreateStoreAfterSalesOrderRequestDto input);
+        Task StoreAfterSaleOrderPaySplitRefundCallBackAsync(string paymentChannelsId);
+    }
+}
+
+namespace QuaviNia.XTime.Store.Store.App.Dtos
+{
+    public class CreateStoreAfterSalesOrderRequestDto { }
+}

@@ -1,0 +1,36 @@
+using QuaviNia.XTime.Shop.Order.Dto.Admin;
+using QuaviNia.XTime.Shop.Shop.Dto.ShopOrder;
+using QuaviNia.XTime.Store.Store.App.Dtos;
+using Volo.Abp.Application.Dtos;
+
+namespace QuaviNia.XTime.Store.Store
+{
+    public interface IStoreOrdersAppService
+    {
+        Task<CreateShopOrderResponseDto> CreateOrderAsync(StoreOrdersCreateRequestDto input);
+        Task<TotalOrderResponseDto> StoreOrderPayFunctionAsync(TotalOrderRequestDto input);
+        Task StoreOrderPayCallbackFunctionAsync(string paymentChannelsId);
+        Task StoreShareAfterPayCallbackFunctionAsync(string paymentChannelsId);
+    }
+}
+
+namespace QuaviNia.XTime.Store.Store.App.Dtos
+{
+    public class StoreOrdersCreateRequestDto { }
+    public class TotalOrderRequestDto { }
+    public class TotalOrderResponseDto { }
+}
+
+namespace QuaviNia.XTime.Store.Store.Store
+{
+    public interface IStoreOrdersStoreService
+    {
+        Task<PagedResultDto<OrdersPageResponseDto>> GetOrdersPageAsync(OrdersPageRequestDto input);
+        Task<OrderCreateUpdateResponseDto> UpdateOrderStatusAsync(Guid id, UpdateOrderStatusRequestDto input);
+        Task<OrderCreateUpdateResponseDto> UpdateOrderRemarkAsync(Guid id, UpdateOrderRemarkRequestDto input);
+        Task<OrderCreateUpdateResponseDto> UpdateOrderPriceAsync(Guid id, UpdateOrderPriceRequestDto input);
+        Task<OrderCreateUpdateResponseDto> UpdateOrderAddressAsync(Guid id, UpdateOrderAddressRequestDto input);
+        Task<OrdersDto> GetOrderAsync(Guid id);
+        Task<string> CloseOrderAsync(Guid id);
+    }
+}
