@@ -4,7 +4,6 @@ using System;
 using System.Threading.Tasks;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.AspNetCore.Mvc;
-using QuaviNia.XTime.Site.Advert.Admin.Dtos;
 using QuaviNia.XTime.Store.Advert;
 using QuaviNia.XTime.Store.Advert.Store.Dtos;
 

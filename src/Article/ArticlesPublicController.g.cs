@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
 using System;
 
-using QuaviNia.XTime.CMS.Article.Public.Dtos;
 using Volo.Abp;
 using Volo.Abp.Application.Dtos;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.AspNetCore.Mvc;
 using QuaviNia.XTime.Store.Application;
-using QuaviNia.XTime.Store.Application.Public.Dtos;
 
 namespace QuaviNia.XTime.Store.Navigations
 {

@@ -3,10 +3,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Volo.Abp;
 using Volo.Abp.Application.Dtos;
-using QuaviNia.XTime.Result;
-using QuaviNia.XTime.Shop.Admin;
-using QuaviNia.XTime.Shop.Shop.Admin;
-using QuaviNia.XTime.Shop.Shop.Admin.Dtos;
 
 namespace QuaviNia.XTime.Store.Store;
 

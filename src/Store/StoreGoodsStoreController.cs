@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Volo.Abp;
 using Volo.Abp.Application.Dtos;
-using QuaviNia.XTime.Shop.Goods.Admin.Dto;
 using QuaviNia.XTime.Store.Store.Store;
 using QuaviNia.XTime.Store.Store.Store.Dtos;
 

@@ -8,7 +8,6 @@ using Volo.Abp;
 using Volo.Abp.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopOrder;
-using Volo.Abp.Uow;
 namespace QuaviNia.XTime.Store.Store;
 
 /// <summary>

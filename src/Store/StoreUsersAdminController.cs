@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
-using QuaviNia.XTime.Store.Store.Localization;
 using QuaviNia.XTime.Store.Store.Admin;
 using QuaviNia.XTime.Store.Store.Admin.Dtos;
 using Volo.Abp;

@@ -2,8 +2,6 @@ using System;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
-using QuaviNia.XTime.Store.Store.Localization;
-using QuaviNia.XTime.Store.Store.Dtos;
 using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.Store.App.Dtos;
 using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
-using QuaviNia.XTime.Store.Store.Localization;
 using QuaviNia.XTime.Store.Store.Store;
 using QuaviNia.XTime.Store.Store.Store.Dtos;
 using Volo.Abp;

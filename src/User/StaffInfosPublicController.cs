@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Mvc;
 using Volo.Abp;
 using Volo.Abp.Application.Dtos;
 using QuaviNia.XTime.Store.User.Public;
-using QuaviNia.XTime.Store.User.Public.Dtos;
 
 namespace QuaviNia.XTime.Store.User;
 
