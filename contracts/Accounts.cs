@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.User.App.Dtos;
 using QuaviNia.XTime.Store.User.Store.Dtos;
 using Volo.Abp.Identity;
@@ -25,8 +26,17 @@ namespace QuaviNia.XTime.Store.User.App
 
 namespace QuaviNia.XTime.Store.User.App.Dtos
 {
-    public class RegisterStoreCustomerRequestDto { }
-    public class RegisterStoreCustomerResponseDto { }
+    public class RegisterStoreCustomerRequestDto : RegisterStoreManagerRequestDto
+    {
+        public Guid? StoreId { get; set; }
+    }
+
+    public class RegisterStoreCustomerResponseDto
+    {
+        public Guid UserId { get; set; }
+
+        public Guid CustomerId { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.User.Store
@@ -39,5 +49,16 @@ namespace QuaviNia.XTime.Store.User.Store
 
 namespace QuaviNia.XTime.Store.User.Store.Dtos
 {
-    public class RegisterStoreManagerRequestDto { }
+    public class RegisterStoreManagerRequestDto
+    {
+        [Required, StringLength(64, MinimumLength = 3)]
+        public string UserName { get; set; }
+
+        [Required]
+        public string Password { get; set; }
+
+        public string Name { get; set; }
+
+        public string PhoneNumber { get; set; }
+    }
 }

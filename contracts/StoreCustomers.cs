@@ -3,7 +3,26 @@ using Volo.Abp.Application.Dtos;
 
 namespace QuaviNia.XTime.Store
 {
-    public class StoreCustomersDto { }
+    public class StoreCustomersDto
+    {
+        public Guid Id { get; set; }
+
+        public Guid UserId { get; set; }
+
+        public Guid StoreId { get; set; }
+
+        public string Name { get; set; }
+
+        public string PhoneNumber { get; set; }
+
+        public string Avatar { get; set; }
+
+        public string OpenId { get; set; }
+
+        public string Inviter { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Store.Store

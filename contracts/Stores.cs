@@ -1,16 +1,57 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.Store.Admin.Dtos;
 using QuaviNia.XTime.Store.Store.Public.Dtos;
 using Volo.Abp.Application.Dtos;
 
 namespace QuaviNia.XTime.Store.Store
 {
-    public class StoresDto { }
+    public class StoresDto
+    {
+        public Guid Id { get; set; }
+
+        public Guid OwnerId { get; set; }
+
+        public string Name { get; set; }
+
+        public string Logo { get; set; }
+
+        public string Address { get; set; }
+
+        public string Phone { get; set; }
+
+        public string Introduction { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
     public class StoresPageRequestDto : PagedResultRequestDto { }
     public class StoresPageDto { }
-    public class StoresCreateDto { }
-    public class StoresCreateResponseDto { }
-    public class StoresUpdateDto { }
-    public class StoresUpdateResponseDto { }
+    public class StoresCreateDto : StoresUpdateDto
+    {
+    }
+
+    public class StoresCreateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class StoresUpdateDto
+    {
+        [Required, StringLength(100)]
+        public string Name { get; set; }
+
+        public string Logo { get; set; }
+
+        public string Address { get; set; }
+
+        public string Phone { get; set; }
+
+        public string Introduction { get; set; }
+    }
+
+    public class StoresUpdateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Store.Admin

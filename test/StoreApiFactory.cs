@@ -38,6 +38,31 @@ public class StoreApiFactory : WebApplicationFactory<Program>
     }
 
     public Task<HttpClient> AdminAsync() => PasswordSignInAsync("admin", "1q2w3E*");
+
+    /// <summary>
+    /// A customer signed in through the WeChat grant with a new login code.
+    /// </summary>
+    public Task<HttpClient> CustomerAsync(Guid? storeId = null)
+    {
+        return SignInAsync(new()
+        {
+            ["grant_type"] = "WeChatMiniProgramStoreGrantType", ["code"] = Guid.NewGuid().ToString("N"),
+            ["clientId"] = Guid.NewGuid().ToString(), ["storeId"] = storeId?.ToString() ?? ""
+        });
+    }
+
+    /// <summary>
+    /// A new store manager, registered and signed in, with a shop of their own.
+    /// </summary>
+    public async Task<(HttpClient Client, Guid StoreId)> NewShopAsync()
+    {
+        var userName = "manager" + Guid.NewGuid().ToString("N")[..8];
+        await CreateClient().SendAsync("POST", "api/store/store/account/register-store-manager",
+            new { userName, password = "1q2w3E*", name = userName });
+        var client = await PasswordSignInAsync(userName, "1q2w3E*");
+        var store = await client.SendAsync("POST", "api/store/store/stores", new { name = userName + "'s shop" });
+        return (client, store.GetProperty("id").GetGuid());
+    }
 }
 
 [CollectionDefinition("api")]
