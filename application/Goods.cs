@@ -121,34 +121,22 @@ namespace QuaviNia.XTime.Store.Store.Store
         }
 
         public async Task<GoodsCreateUpdateResponseDto> UpdateGoodsAsync(Guid id, StoreGoodsUpdateRequestDto input)
-        {
-            return await SaveAsync(await GetWithSkusAsync(id), input);
-        }
+            => await SaveAsync(await GetWithSkusAsync(id), input);
 
         public async Task<GoodsCreateUpdateResponseDto> DeleteGoodsAsync(Guid id)
-        {
-            return await ChangeAsync(id, g => Db.StoreGoods.Remove(g));
-        }
+            => await ChangeAsync(id, g => Db.StoreGoods.Remove(g));
 
         public async Task<StoreGoodsDetailDto> GetGoodsAsync(Guid id)
-        {
-            return (await GetWithSkusAsync(id)).ToDetailDto();
-        }
+            => (await GetWithSkusAsync(id)).ToDetailDto();
 
         public async Task<string> GetGoodsIntroduceAsync(Guid id)
-        {
-            return (await GetInStoreAsync<StoreGoods>(id)).Introduce;
-        }
+            => (await GetInStoreAsync<StoreGoods>(id)).Introduce;
 
         public async Task<GoodsCreateUpdateResponseDto> UpdateGoodsStatusAsync(Guid id, GoodsStatusRequestDto input)
-        {
-            return await ChangeAsync(id, g => g.Status = input.Status);
-        }
+            => await ChangeAsync(id, g => g.Status = input.Status);
 
         public async Task<GoodsCreateUpdateResponseDto> UpdateIsRecommendGoodsAsync(Guid id, GoodsIsRecommendRequestDto input)
-        {
-            return await ChangeAsync(id, g => g.IsRecommend = input.IsRecommend);
-        }
+            => await ChangeAsync(id, g => g.IsRecommend = input.IsRecommend);
 
         private async Task<StoreGoods> GetWithSkusAsync(Guid id)
         {
@@ -212,9 +200,7 @@ namespace QuaviNia.XTime.Store.Store.Public
         }
 
         public async Task<GoodsDetailDto> GetAsync(Guid id, StoreGoodsDetailRequestDto input)
-        {
-            return (await GetOrNotFoundAsync(OnShelf.WhereIf(input.StoreId.HasValue, g => g.StoreId == input.StoreId), id)).ToDetailDto();
-        }
+            => (await GetOrNotFoundAsync(OnShelf.WhereIf(input.StoreId.HasValue, g => g.StoreId == input.StoreId), id)).ToDetailDto();
 
         /// <summary>
         /// The on-shelf goods holding the SKUs asked for, each with only those SKUs.

@@ -63,8 +63,6 @@ namespace QuaviNia.XTime.Store.Store.Public.Dtos
         public string Introduce { get; set; }
 
         public int Sort { get; set; }
-
-        public DateTime CreationTime { get; set; }
     }
 
     /// <summary>
@@ -132,8 +130,6 @@ namespace QuaviNia.XTime.Store.Store.Store.Dtos
         public bool IsRecommend { get; set; }
 
         public int Sort { get; set; }
-
-        public DateTime CreationTime { get; set; }
     }
 
     public class GoodsCreateUpdateResponseDto
@@ -152,8 +148,6 @@ namespace QuaviNia.XTime.Store.Store.Store.Dtos
 
         public Guid? CategoryId { get; set; }
 
-        public bool IsRecommend { get; set; }
-
         public string Introduce { get; set; }
 
         public int Sort { get; set; }
@@ -164,10 +158,10 @@ namespace QuaviNia.XTime.Store.Store.Store.Dtos
 
     public class StoreGoodsSkuRequestDto
     {
-        [Required, StringLength(64)]
+        [Required]
         public string SkuCode { get; set; }
 
-        [Required, StringLength(100)]
+        [Required]
         public string Name { get; set; }
 
         [Range(0, double.MaxValue)]
