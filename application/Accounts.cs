@@ -34,6 +34,8 @@ namespace QuaviNia.XTime.Store
         public string Inviter { get; set; }
 
         public Guid? ApplicationClientId { get; set; }
+
+        public string Remark { get; set; }
     }
 
     public partial class StoreDbContext

@@ -1,8 +1,13 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using QuaviNia.XTime.Store.Store;
+using QuaviNia.XTime.Store.Store.Admin;
+using QuaviNia.XTime.Store.Store.Admin.Dtos;
+using QuaviNia.XTime.Store.Store.Public;
+using QuaviNia.XTime.Store.Store.Public.Dtos;
 using QuaviNia.XTime.Store.Store.Store;
 using Volo.Abp;
+using Volo.Abp.Application.Dtos;
 using Volo.Abp.DependencyInjection;
 
 namespace QuaviNia.XTime.Store.Store
@@ -20,6 +25,12 @@ namespace QuaviNia.XTime.Store.Store
         public string Phone { get; set; }
 
         public string Introduction { get; set; }
+
+        public bool IsHot { get; set; }
+
+        public bool IsTop { get; set; }
+
+        public int ViewCount { get; set; }
     }
 
     public class StoreUsers : Entity, IStoreEntity
@@ -29,6 +40,8 @@ namespace QuaviNia.XTime.Store.Store
         public Guid UserId { get; set; }
 
         public StoreUserStatus Status { get; set; }
+
+        public string Remark { get; set; }
     }
 }
 
@@ -46,6 +59,10 @@ namespace QuaviNia.XTime.Store
         public static partial StoresDto ToDto(this Store.Stores store);
 
         public static partial void Apply(this StoresUpdateDto input, Store.Stores store);
+
+        public static partial StoresPageDto ToPageDto(this Store.Stores store);
+
+        public static partial StoresSpecialColumnsPageResponseDto ToSpecialDto(this Store.Stores store);
     }
 }
 
@@ -85,6 +102,85 @@ namespace QuaviNia.XTime.Store.Store.Store
             input.Apply(store);
             await Db.SaveChangesAsync();
             return new StoresUpdateResponseDto { Id = store.Id };
+        }
+    }
+}
+
+namespace QuaviNia.XTime.Store.Store.Admin
+{
+    public class StoresAdminAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor)
+        : StoreAppService(db, httpContextAccessor), IStoresAdminAppService, ITransientDependency
+    {
+        public async Task<StoresDto> GetAsync(Guid id) => (await GetOrNotFoundAsync(Db.Stores, id)).ToDto();
+
+        public Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input)
+        {
+            var query = Db.Stores.Where(s => string.IsNullOrEmpty(input.Name) || s.Name.Contains(input.Name))
+                .OrderByDescending(s => s.CreationTime);
+            return PageAsync(query, input, s => s.ToPageDto());
+        }
+
+        /// <summary>
+        /// Creates a shop for the named owner, who becomes its approved member.
+        /// </summary>
+        public async Task<StoresCreateResponseDto> InsertAsync(StoresCreateDto input)
+        {
+            var store = new Stores { OwnerId = input.OwnerId ?? throw new UserFriendlyException("请指定店主") };
+            input.Apply(store);
+            Db.Stores.Add(store);
+            Db.StoreUsers.Add(new StoreUsers { StoreId = store.Id, UserId = store.OwnerId, Status = StoreUserStatus.Approved });
+            await Db.SaveChangesAsync();
+            return new StoresCreateResponseDto { Id = store.Id };
+        }
+
+        public async Task<StoresUpdateResponseDto> UpdateAsync(Guid id, StoresUpdateDto input)
+        {
+            var store = await GetOrNotFoundAsync(Db.Stores, id);
+            input.Apply(store);
+            await Db.SaveChangesAsync();
+            return new StoresUpdateResponseDto { Id = id };
+        }
+
+        public async Task UpdateIsHotAsync(Guid id, StoresIsHotUpdateDto input)
+        {
+            (await GetOrNotFoundAsync(Db.Stores, id)).IsHot = input.IsHot;
+            await Db.SaveChangesAsync();
+        }
+
+        public async Task UpdateIsTopAsync(Guid id, StoresIsTopUpdateDto input)
+        {
+            (await GetOrNotFoundAsync(Db.Stores, id)).IsTop = input.IsTop;
+            await Db.SaveChangesAsync();
+        }
+    }
+}
+
+namespace QuaviNia.XTime.Store.Store.Public
+{
+    public class StoresPublicAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor)
+        : StoreAppService(db, httpContextAccessor), IStoresPublicAppService, ITransientDependency
+    {
+        public Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input)
+        {
+            var query = Db.Stores.Where(s => string.IsNullOrEmpty(input.Name) || s.Name.Contains(input.Name))
+                .OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime);
+            return PageAsync(query, input, s => s.ToPageDto());
+        }
+
+        public Task<PagedResultDto<StoresSpecialColumnsPageResponseDto>> GetSpecialColumnPageAsync(StoresPageRequestDto input)
+        {
+            var query = Db.Stores.Where(s => s.IsHot).OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime);
+            return PageAsync(query, input, s => s.ToSpecialDto());
+        }
+
+        public async Task<StoresDto> SelectAsync(Guid id) => (await GetOrNotFoundAsync(Db.Stores, id)).ToDto();
+
+        /// <summary>
+        /// One UPDATE statement, so the controller's un-awaited call needs no tracked entity.
+        /// </summary>
+        public Task UpdateViewCountAsync(Guid id, int count)
+        {
+            return Db.Stores.Where(s => s.Id == id).ExecuteUpdateAsync(s => s.SetProperty(x => x.ViewCount, x => x.ViewCount + count));
         }
     }
 }

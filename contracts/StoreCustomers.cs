@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.Store.Store.Dtos;
 using Volo.Abp.Application.Dtos;
 
@@ -21,6 +22,8 @@ namespace QuaviNia.XTime.Store
 
         public string Inviter { get; set; }
 
+        public string Remark { get; set; }
+
         public DateTime CreationTime { get; set; }
     }
 }
@@ -39,8 +42,28 @@ namespace QuaviNia.XTime.Store.Store.Store
 namespace QuaviNia.XTime.Store.Store.Store.Dtos
 {
     public class StoreCustomersPageRequestDto : PagedResultRequestDto { }
-    public class StoreCustomersPageResponseDto { }
-    public class StoreCustomersRequestDto { }
-    public class StoreCustomersUpdateDto { }
-    public class StoreCustomersUpdateResponseDto { }
+
+    public class StoreCustomersPageResponseDto : StoreCustomersDto { }
+
+    public class StoreCustomersRequestDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class StoreCustomersUpdateDto
+    {
+        [StringLength(64)]
+        public string Name { get; set; }
+
+        [StringLength(32)]
+        public string PhoneNumber { get; set; }
+
+        [StringLength(500)]
+        public string Remark { get; set; }
+    }
+
+    public class StoreCustomersUpdateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
 }

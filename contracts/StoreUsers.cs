@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.Store.Admin.Dtos;
 using QuaviNia.XTime.Store.Store.App.Dtos;
 using QuaviNia.XTime.Store.Store.Store.Dtos;
@@ -11,19 +12,81 @@ namespace QuaviNia.XTime.Store.Store
         Task<StoreUsersJoinStoreApplyResponseDto> CreateJoinStoreApplyAsync(StoreUsersJoinStoreApplyRequestDto input);
     }
 
-    public class StoreUsersDto { }
-    public class StoreUsersPageRequestDto : PagedResultRequestDto { }
-    public class StoreUsersPageResponseDto { }
-    public class StoreUsersUpdateDto { }
-    public class StoreUsersUpdateResponseDto { }
-    public class StoreInviteCodeCreateResponseDto { }
+    public class StoreUsersDto
+    {
+        public Guid Id { get; set; }
+
+        public Guid StoreId { get; set; }
+
+        public Guid UserId { get; set; }
+
+        public StoreUserStatus Status { get; set; }
+
+        public string Remark { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
+
+    public class StoreUsersPageRequestDto : PagedResultRequestDto
+    {
+        public Guid? StoreId { get; set; }
+
+        public StoreUserStatus? Status { get; set; }
+    }
+
+    public class StoreUsersPageResponseDto : StoreUsersDto { }
+
+    public class StoreUsersUpdateDto
+    {
+        public StoreUserStatus Status { get; set; }
+
+        [StringLength(500)]
+        public string Remark { get; set; }
+    }
+
+    public class StoreUsersUpdateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class StoreInviteCodeCreateResponseDto
+    {
+        public string Code { get; set; }
+
+        public Guid StoreId { get; set; }
+
+        public Guid? ChannelId { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Store.App.Dtos
 {
-    public class StoreInviteCodeInfo { }
-    public class StoreUsersJoinStoreApplyRequestDto { }
-    public class StoreUsersJoinStoreApplyResponseDto { }
+    public class StoreInviteCodeInfo
+    {
+        public Guid StoreId { get; set; }
+
+        public Guid? ChannelId { get; set; }
+
+        public string Name { get; set; }
+
+        public string Logo { get; set; }
+
+        public string Introduction { get; set; }
+    }
+
+    public class StoreUsersJoinStoreApplyRequestDto
+    {
+        [Required, StringLength(50, MinimumLength = 3)]
+        public string Code { get; set; }
+
+        [StringLength(500)]
+        public string Remark { get; set; }
+    }
+
+    public class StoreUsersJoinStoreApplyResponseDto
+    {
+        public Guid Id { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Store.Admin
@@ -57,5 +120,8 @@ namespace QuaviNia.XTime.Store.Store.Store
 
 namespace QuaviNia.XTime.Store.Store.Store.Dtos
 {
-    public class StoreUsersCurrentDto { }
+    public class StoreUsersCurrentDto : StoreUsersDto
+    {
+        public Guid ChannelId { get; set; }
+    }
 }

@@ -21,12 +21,28 @@ namespace QuaviNia.XTime.Store.Store
 
         public string Introduction { get; set; }
 
+        public bool IsHot { get; set; }
+
+        public bool IsTop { get; set; }
+
+        public int ViewCount { get; set; }
+
         public DateTime CreationTime { get; set; }
     }
-    public class StoresPageRequestDto : PagedResultRequestDto { }
-    public class StoresPageDto { }
+
+    public class StoresPageRequestDto : PagedResultRequestDto
+    {
+        public string Name { get; set; }
+    }
+
+    public class StoresPageDto : StoresDto { }
+
     public class StoresCreateDto : StoresUpdateDto
     {
+        /// <summary>
+        /// The owner named by an admin; the staff route makes the caller the owner.
+        /// </summary>
+        public Guid? OwnerId { get; set; }
     }
 
     public class StoresCreateResponseDto
@@ -69,8 +85,15 @@ namespace QuaviNia.XTime.Store.Store.Admin
 
 namespace QuaviNia.XTime.Store.Store.Admin.Dtos
 {
-    public class StoresIsHotUpdateDto { }
-    public class StoresIsTopUpdateDto { }
+    public class StoresIsHotUpdateDto
+    {
+        public bool IsHot { get; set; }
+    }
+
+    public class StoresIsTopUpdateDto
+    {
+        public bool IsTop { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Store.Public
@@ -86,7 +109,18 @@ namespace QuaviNia.XTime.Store.Store.Public
 
 namespace QuaviNia.XTime.Store.Store.Public.Dtos
 {
-    public class StoresSpecialColumnsPageResponseDto { }
+    public class StoresSpecialColumnsPageResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string Logo { get; set; }
+
+        public string Introduction { get; set; }
+
+        public int ViewCount { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Store.Store
