@@ -41,7 +41,7 @@ namespace QuaviNia.XTime.Store.Store.Store
 
         public async Task<StoreInviteCodeCreateResponseDto> CreateStoreInviteCodeAsync(Guid channelId)
         {
-            return await Db.CreateInviteCodeAsync(await GetCurrentStoreIdAsync(), StoreInviteCodeKind.StoreCustomer, channelId);
+            return await Db.CreateInviteCodeAsync(await GetCurrentStoreIdAsync(), channelId);
         }
     }
 }

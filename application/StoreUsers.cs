@@ -3,10 +3,8 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using QuaviNia.XTime.Store.Store;
-using QuaviNia.XTime.Store.Store.Admin;
 using QuaviNia.XTime.Store.Store.Admin.Dtos;
 using QuaviNia.XTime.Store.Store.App.Dtos;
-using QuaviNia.XTime.Store.Store.Store;
 using QuaviNia.XTime.Store.Store.Store.Dtos;
 using Volo.Abp;
 using Volo.Abp.Application.Dtos;
@@ -16,14 +14,8 @@ using IdentityUser = Volo.Abp.Identity.IdentityUser;
 
 namespace QuaviNia.XTime.Store.Store
 {
-    public enum StoreInviteCodeKind
-    {
-        StoreUser = 0,
-        StoreCustomer = 1
-    }
-
     /// <summary>
-    /// An invite code: members join the shop with it; customer codes carry a channel.
+    /// An invite code: member codes let users apply to join the shop; customer codes carry a channel.
     /// </summary>
     [Index(nameof(Code), IsUnique = true)]
     public class StoreInviteCodes : Entity, IStoreEntity
@@ -34,28 +26,27 @@ namespace QuaviNia.XTime.Store.Store
 
         public Guid? ChannelId { get; set; }
 
-        public StoreInviteCodeKind Kind { get; set; }
+        public bool IsCustomer { get; set; }
     }
 
     public static class StoreUsersExtensions
     {
-        public static async Task<StoreInviteCodeCreateResponseDto> CreateInviteCodeAsync(this StoreDbContext db, Guid storeId,
-            StoreInviteCodeKind kind, Guid? channelId = null)
+        public static async Task<StoreInviteCodeCreateResponseDto> CreateInviteCodeAsync(this StoreDbContext db, Guid storeId, Guid? channelId = null)
         {
             string code;
             do
             {
                 code = RandomNumberGenerator.GetString("ABCDEFGHJKLMNPQRSTUVWXYZ23456789", 8);
             } while (await db.StoreInviteCodes.AnyAsync(c => c.Code == code));
-            db.StoreInviteCodes.Add(new StoreInviteCodes { Code = code, StoreId = storeId, ChannelId = channelId, Kind = kind });
+            db.StoreInviteCodes.Add(new StoreInviteCodes { Code = code, StoreId = storeId, ChannelId = channelId, IsCustomer = channelId != null });
             await db.SaveChangesAsync();
-            return new StoreInviteCodeCreateResponseDto { Code = code, StoreId = storeId, ChannelId = channelId };
+            return new StoreInviteCodeCreateResponseDto { Code = code };
         }
 
         /// <summary>
         /// Sets Approved or Rejected; approval gives the member's user the role store.
         /// </summary>
-        public static async Task<StoreUsersUpdateResponseDto> ReviewAsync(this StoreDbContext db, UserManager<IdentityUser> userManager,
+        public static async Task<StoreUsersUpdateResponseDto> ReviewAsync(this UserManager<IdentityUser> userManager, StoreDbContext db,
             StoreUsers member, StoreUsersUpdateDto input)
         {
             if (input.Status == StoreUserStatus.Pending)
@@ -64,20 +55,18 @@ namespace QuaviNia.XTime.Store.Store
             }
             member.Status = input.Status;
             member.Remark = input.Remark;
-            var user = await userManager.FindByIdAsync(member.UserId.ToString());
-            if (input.Status == StoreUserStatus.Approved && !await userManager.IsInRoleAsync(user, "store"))
+            if (input.Status == StoreUserStatus.Approved)
             {
-                await userManager.AddToRoleAsync(user, "store");
+                // A user already in the role gets a failed result, and nothing changes.
+                await userManager.AddToRoleAsync(await userManager.FindByIdAsync(member.UserId.ToString()), "store");
             }
             await db.SaveChangesAsync();
             return new StoreUsersUpdateResponseDto { Id = member.Id };
         }
 
-        public static IQueryable<StoreUsers> Filter(this IQueryable<StoreUsers> query, StoreUsersPageRequestDto input)
-        {
-            return query.Where(u => (input.StoreId == null || u.StoreId == input.StoreId) && (input.Status == null || u.Status == input.Status))
+        public static IQueryable<StoreUsers> Filter(this IQueryable<StoreUsers> query, StoreUsersPageRequestDto input) =>
+            query.Where(u => (input.StoreId == null || u.StoreId == input.StoreId) && (input.Status == null || u.Status == input.Status))
                 .OrderByDescending(u => u.CreationTime);
-        }
     }
 
     public class StoreUsersAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor)
@@ -85,27 +74,27 @@ namespace QuaviNia.XTime.Store.Store
     {
         public async Task<StoreInviteCodeInfo> SelectBeJoinStoreInfoAsync(string code)
         {
-            var info = await Db.StoreInviteCodes.Where(c => c.Code == code)
-                .Join(Db.Stores, c => c.StoreId, s => s.Id, (c, s) => new StoreInviteCodeInfo
-                {
-                    StoreId = s.Id, ChannelId = c.ChannelId, Name = s.Name, Logo = s.Logo, Introduction = s.Introduction
-                }).FirstOrDefaultAsync();
-            return info ?? throw new UserFriendlyException("邀请码无效");
+            return await Db.StoreInviteCodes.Where(c => c.Code == code)
+                       .Join(Db.Stores, c => c.StoreId, s => s.Id, (c, s) => new StoreInviteCodeInfo
+                       {
+                           StoreId = s.Id, ChannelId = c.ChannelId, Name = s.Name, Logo = s.Logo
+                       }).FirstOrDefaultAsync()
+                   ?? throw new UserFriendlyException("邀请码无效");
         }
 
         /// <summary>
-        /// A Pending member row for the shop of a member invite code; one open application per shop.
+        /// A Pending member row for the shop of a member code; refused while one is pending or approved.
         /// </summary>
         public async Task<StoreUsersJoinStoreApplyResponseDto> CreateJoinStoreApplyAsync(StoreUsersJoinStoreApplyRequestDto input)
         {
             var userId = CurrentUserId;
-            var storeId = await Db.StoreInviteCodes.Where(c => c.Code == input.Code && c.Kind == StoreInviteCodeKind.StoreUser)
+            var storeId = await Db.StoreInviteCodes.Where(c => c.Code == input.Code && !c.IsCustomer)
                 .Select(c => (Guid?)c.StoreId).FirstOrDefaultAsync() ?? throw new UserFriendlyException("邀请码无效");
             if (await Db.StoreUsers.AnyAsync(u => u.UserId == userId && u.StoreId == storeId && u.Status != StoreUserStatus.Rejected))
             {
                 throw new UserFriendlyException("您已申请或已加入该店铺");
             }
-            var member = new StoreUsers { StoreId = storeId, UserId = userId, Status = StoreUserStatus.Pending, Remark = input.Remark };
+            var member = new StoreUsers { StoreId = storeId, UserId = userId, Remark = input.Remark };
             Db.StoreUsers.Add(member);
             await Db.SaveChangesAsync();
             return new StoreUsersJoinStoreApplyResponseDto { Id = member.Id };
@@ -145,18 +134,14 @@ namespace QuaviNia.XTime.Store.Store.Admin
         public async Task<StoreInviteCodeCreateResponseDto> CreateStoreInviteCodeAsync(Guid storeId)
         {
             await GetOrNotFoundAsync(Db.Stores, storeId);
-            return await Db.CreateInviteCodeAsync(storeId, StoreInviteCodeKind.StoreUser);
+            return await Db.CreateInviteCodeAsync(storeId);
         }
 
-        public Task<PagedResultDto<StoreUsersPageResponseDto>> GetPageAsync(StoreUsersPageRequestDto input)
-        {
-            return PageAsync(Db.StoreUsers.Filter(input), input, u => u.ToPageDto());
-        }
+        public Task<PagedResultDto<StoreUsersPageResponseDto>> GetPageAsync(StoreUsersPageRequestDto input) =>
+            PageAsync(Db.StoreUsers.Filter(input), input, u => u.ToPageDto());
 
-        public async Task<StoreUsersUpdateResponseDto> ReviewAsync(Guid id, StoreUsersUpdateDto input)
-        {
-            return await Db.ReviewAsync(userManager, await GetOrNotFoundAsync(Db.StoreUsers, id), input);
-        }
+        public async Task<StoreUsersUpdateResponseDto> ReviewAsync(Guid id, StoreUsersUpdateDto input) =>
+            await userManager.ReviewAsync(Db, await GetOrNotFoundAsync(Db.StoreUsers, id), input);
 
         public async Task<StoreUsersDto> GetAsync(Guid id, StoreUsersRequest input) => (await GetOrNotFoundAsync(Db.StoreUsers, id)).ToDto();
     }
@@ -189,14 +174,9 @@ namespace QuaviNia.XTime.Store.Store.Store
 
         public async Task<StoreUsersDto> GetAsync(Guid id) => (await GetInStoreAsync<StoreUsers>(id)).ToDto();
 
-        public async Task<StoreUsersUpdateResponseDto> UpdateAsync(Guid id, StoreUsersUpdateDto input)
-        {
-            return await Db.ReviewAsync(userManager, await GetInStoreAsync<StoreUsers>(id), input);
-        }
+        public async Task<StoreUsersUpdateResponseDto> UpdateAsync(Guid id, StoreUsersUpdateDto input) =>
+            await userManager.ReviewAsync(Db, await GetInStoreAsync<StoreUsers>(id), input);
 
-        public async Task<StoreInviteCodeCreateResponseDto> CreateStoreInviteCode()
-        {
-            return await Db.CreateInviteCodeAsync(await GetCurrentStoreIdAsync(), StoreInviteCodeKind.StoreUser);
-        }
+        public async Task<StoreInviteCodeCreateResponseDto> CreateStoreInviteCode() => await Db.CreateInviteCodeAsync(await GetCurrentStoreIdAsync());
     }
 }

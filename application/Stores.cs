@@ -160,18 +160,11 @@ namespace QuaviNia.XTime.Store.Store.Public
     public class StoresPublicAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor)
         : StoreAppService(db, httpContextAccessor), IStoresPublicAppService, ITransientDependency
     {
-        public Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input)
-        {
-            var query = Db.Stores.Where(s => string.IsNullOrEmpty(input.Name) || s.Name.Contains(input.Name))
-                .OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime);
-            return PageAsync(query, input, s => s.ToPageDto());
-        }
+        public Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input) =>
+            PageAsync(Db.Stores.OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime), input, s => s.ToPageDto());
 
-        public Task<PagedResultDto<StoresSpecialColumnsPageResponseDto>> GetSpecialColumnPageAsync(StoresPageRequestDto input)
-        {
-            var query = Db.Stores.Where(s => s.IsHot).OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime);
-            return PageAsync(query, input, s => s.ToSpecialDto());
-        }
+        public Task<PagedResultDto<StoresSpecialColumnsPageResponseDto>> GetSpecialColumnPageAsync(StoresPageRequestDto input) =>
+            PageAsync(Db.Stores.Where(s => s.IsHot).OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime), input, s => s.ToSpecialDto());
 
         public async Task<StoresDto> SelectAsync(Guid id) => (await GetOrNotFoundAsync(Db.Stores, id)).ToDto();
 

@@ -1,4 +1,3 @@
-using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.Store.Store.Dtos;
 using Volo.Abp.Application.Dtos;
 
@@ -52,13 +51,10 @@ namespace QuaviNia.XTime.Store.Store.Store.Dtos
 
     public class StoreCustomersUpdateDto
     {
-        [StringLength(64)]
         public string Name { get; set; }
 
-        [StringLength(32)]
         public string PhoneNumber { get; set; }
 
-        [StringLength(500)]
         public string Remark { get; set; }
     }
 

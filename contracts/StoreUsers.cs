@@ -40,7 +40,6 @@ namespace QuaviNia.XTime.Store.Store
     {
         public StoreUserStatus Status { get; set; }
 
-        [StringLength(500)]
         public string Remark { get; set; }
     }
 
@@ -52,10 +51,6 @@ namespace QuaviNia.XTime.Store.Store
     public class StoreInviteCodeCreateResponseDto
     {
         public string Code { get; set; }
-
-        public Guid StoreId { get; set; }
-
-        public Guid? ChannelId { get; set; }
     }
 }
 
@@ -70,16 +65,13 @@ namespace QuaviNia.XTime.Store.Store.App.Dtos
         public string Name { get; set; }
 
         public string Logo { get; set; }
-
-        public string Introduction { get; set; }
     }
 
     public class StoreUsersJoinStoreApplyRequestDto
     {
-        [Required, StringLength(50, MinimumLength = 3)]
+        [Required]
         public string Code { get; set; }
 
-        [StringLength(500)]
         public string Remark { get; set; }
     }
 

@@ -40,7 +40,7 @@ namespace QuaviNia.XTime.Store.Store
     public class StoresCreateDto : StoresUpdateDto
     {
         /// <summary>
-        /// The owner named by an admin; the staff route makes the caller the owner.
+        /// Named by an admin; staff insert makes the caller the owner.
         /// </summary>
         public Guid? OwnerId { get; set; }
     }
@@ -116,8 +116,6 @@ namespace QuaviNia.XTime.Store.Store.Public.Dtos
         public string Name { get; set; }
 
         public string Logo { get; set; }
-
-        public string Introduction { get; set; }
 
         public int ViewCount { get; set; }
     }
