@@ -21,6 +21,8 @@ namespace QuaviNia.XTime.Store
 
         public string Inviter { get; set; }
 
+        public string Remark { get; set; }
+
         public DateTime CreationTime { get; set; }
     }
 }
@@ -39,8 +41,25 @@ namespace QuaviNia.XTime.Store.Store.Store
 namespace QuaviNia.XTime.Store.Store.Store.Dtos
 {
     public class StoreCustomersPageRequestDto : PagedResultRequestDto { }
-    public class StoreCustomersPageResponseDto { }
-    public class StoreCustomersRequestDto { }
-    public class StoreCustomersUpdateDto { }
-    public class StoreCustomersUpdateResponseDto { }
+
+    public class StoreCustomersPageResponseDto : StoreCustomersDto { }
+
+    public class StoreCustomersRequestDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class StoreCustomersUpdateDto
+    {
+        public string Name { get; set; }
+
+        public string PhoneNumber { get; set; }
+
+        public string Remark { get; set; }
+    }
+
+    public class StoreCustomersUpdateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
 }
