@@ -12,10 +12,24 @@ namespace QuaviNia.XTime.Store.Appointment
         Task<List<AppointmentAttributesListDto>> GetList();
     }
 
-    public class AppointmentAttributesListDto { }
+    public class AppointmentAttributesListDto
+    {
+        public Guid Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string Type { get; set; }
+
+        public string Options { get; set; }
+
+        public int Sort { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Appointment.Public.Dtos
 {
-    public class AppointmentAttributesListRequestDto { }
+    public class AppointmentAttributesListRequestDto
+    {
+        public Guid StoreId { get; set; }
+    }
 }

@@ -12,15 +12,59 @@ namespace QuaviNia.XTime.Store.Appointment
         Task CancelAsync(Guid id);
     }
 
-    public class AppointmentOrdersDto { }
+    public enum AppointmentOrderStatus
+    {
+        Pending = 0,
+        Confirmed = 1,
+        Completed = 2,
+        Cancelled = 3
+    }
+
+    public class AppointmentOrdersDto
+    {
+        public Guid Id { get; set; }
+
+        public Guid StoreId { get; set; }
+
+        public Guid UserId { get; set; }
+
+        public Guid AppointmentSKUId { get; set; }
+
+        public string OrderNo { get; set; }
+
+        public decimal Amount { get; set; }
+
+        public DateTime AppointmentTime { get; set; }
+
+        public AppointmentOrderStatus Status { get; set; }
+
+        public string Remark { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
+
     public class AppointmentOrdersPageRequestDto : PagedResultRequestDto { }
-    public class AppointmentOrdersPageResponseDto { }
+
+    public class AppointmentOrdersPageResponseDto : AppointmentOrdersDto { }
 }
 
 namespace QuaviNia.XTime.Store.Appointment.App.Dtos
 {
-    public class AppointmentOrdersCreateDto { }
-    public class AppointmentOrdersCreateResponseDto { }
+    public class AppointmentOrdersCreateDto
+    {
+        public Guid AppointmentSKUId { get; set; }
+
+        public DateTime AppointmentTime { get; set; }
+
+        public string Remark { get; set; }
+    }
+
+    public class AppointmentOrdersCreateResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public string OrderNo { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Appointment.Store
@@ -35,5 +79,12 @@ namespace QuaviNia.XTime.Store.Appointment.Store
 
 namespace QuaviNia.XTime.Store.Appointment.Store.Dtos
 {
-    public class AppointmentOrdersUpdateDto { }
+    public class AppointmentOrdersUpdateDto
+    {
+        public AppointmentOrderStatus Status { get; set; }
+
+        public DateTime AppointmentTime { get; set; }
+
+        public string Remark { get; set; }
+    }
 }
