@@ -10,5 +10,12 @@ namespace QuaviNia.XTime.Store.Application
 
 namespace QuaviNia.XTime.Store.Application.Store.Dtos
 {
-    public class ApplicationClientsPageResponseDto { }
+    public class ApplicationClientsPageResponseDto
+    {
+        public Guid Id { get; set; }
+        public Guid ApplicationClientId { get; set; }
+        public string Name { get; set; }
+        public string Url { get; set; }
+        public int Sort { get; set; }
+    }
 }

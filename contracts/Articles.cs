@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.CMS.Enum.Article;
 using Volo.Abp.Application.Dtos;
 
@@ -21,14 +22,39 @@ namespace QuaviNia.XTime.Store.Article
         Task<PagedResultDto<QuaviNia.XTime.CMS.Article.Admin.Dtos.ArticlesPageDto>> GetPageAsync(QuaviNia.XTime.CMS.Article.Admin.Dtos.ArticlesPageRequestDto input);
     }
 
-    public class ArticlesDto { }
-    public class ArticlesCreateDto { }
-    public class ArticlesCreateResponseDto { }
-    public class ArticlesUpdateDto { }
+    public class ArticlesDto : QuaviNia.XTime.CMS.Article.Admin.Dtos.ArticlesPageDto
+    {
+        public string Content { get; set; }
+    }
+
+    public class ArticlesCreateDto : ArticlesUpdateDto
+    {
+        public ArticleStatus Status { get; set; }
+    }
+
+    public class ArticlesCreateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class ArticlesUpdateDto
+    {
+        [Required, StringLength(200)]
+        public string Title { get; set; }
+        public string Cover { get; set; }
+        public string Summary { get; set; }
+        public string Content { get; set; }
+        public int Sort { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Article.Public.Dtos
 {
-    public class ArticlesPageRequestDto : PagedResultRequestDto { }
-    public class ArticlesPageDto { }
+    public class ArticlesPageRequestDto : PagedResultRequestDto
+    {
+        public Guid? StoreId { get; set; }
+        public string Title { get; set; }
+    }
+
+    public class ArticlesPageDto : QuaviNia.XTime.CMS.Article.Admin.Dtos.ArticlesPageDto { }
 }

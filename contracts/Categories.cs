@@ -1,10 +1,15 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.Store.Store.Dtos;
 using Volo.Abp.Application.Dtos;
 
 namespace QuaviNia.XTime.Store.Store
 {
-    public class CategoriesPageRequestDto : PagedResultRequestDto { }
-    public class CategoriesPageDto { }
+    public class CategoriesPageRequestDto : PagedResultRequestDto
+    {
+        public Guid? StoreId { get; set; }
+    }
+
+    public class CategoriesPageDto : CategoriesDto { }
 }
 
 namespace QuaviNia.XTime.Store.Store.Public
@@ -29,9 +34,27 @@ namespace QuaviNia.XTime.Store.Store.Store
 
 namespace QuaviNia.XTime.Store.Store.Store.Dtos
 {
-    public class CategoriesDto { }
-    public class CategoriesCreateDto { }
-    public class CategoriesCreateResponseDto { }
-    public class CategoriesUpdateDto { }
-    public class CategoriesUpdateResponseDto { }
+    public class CategoriesDto : CategoriesUpdateDto
+    {
+        public Guid Id { get; set; }
+        public DateTime CreationTime { get; set; }
+    }
+
+    public class CategoriesCreateDto : CategoriesUpdateDto { }
+
+    public class CategoriesCreateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class CategoriesUpdateDto
+    {
+        [Required, StringLength(50)]
+        public string Name { get; set; }
+        public Guid? ParentId { get; set; }
+        public string Icon { get; set; }
+        public int Sort { get; set; }
+    }
+
+    public class CategoriesUpdateResponseDto : CategoriesCreateResponseDto { }
 }

@@ -12,5 +12,11 @@ namespace QuaviNia.XTime.Store.Common
 namespace QuaviNia.XTime.Store.Common.Public.Dtos
 {
     public class ChannelTagsPageRequestDto : PagedResultRequestDto { }
-    public class ChannelTagsPageDto { }
+
+    public class ChannelTagsPageDto
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        public int Sort { get; set; }
+    }
 }

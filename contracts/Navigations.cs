@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.Application.Store.Dtos;
 using Volo.Abp.Application.Dtos;
 
@@ -18,16 +19,45 @@ namespace QuaviNia.XTime.Store.Application
         Task UpdateParentIdAsync(Guid id, NavigationsUpdateParentIdRequestDto input);
     }
 
-    public class NavigationsPageRequestDto : PagedResultRequestDto { }
-    public class NavigationsPageResponseDto { }
+    public class NavigationsPageRequestDto : PagedResultRequestDto
+    {
+        public Guid? StoreId { get; set; }
+    }
+
+    public class NavigationsPageResponseDto : NavigationsDto { }
 }
 
 namespace QuaviNia.XTime.Store.Application.Store.Dtos
 {
-    public class NavigationsDto { }
-    public class NavigationsCreateDto { }
-    public class NavigationsCreateResponseDto { }
-    public class NavigationsUpdateDto { }
-    public class NavigationsUpdateResponseDto { }
-    public class NavigationsUpdateParentIdRequestDto { }
+    public class NavigationsDto : NavigationsCreateDto
+    {
+        public Guid Id { get; set; }
+        public DateTime CreationTime { get; set; }
+    }
+
+    public class NavigationsCreateDto : NavigationsUpdateDto
+    {
+        public Guid? ParentId { get; set; }
+    }
+
+    public class NavigationsCreateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class NavigationsUpdateDto
+    {
+        [Required, StringLength(50)]
+        public string Name { get; set; }
+        public string Icon { get; set; }
+        public string Url { get; set; }
+        public int Sort { get; set; }
+    }
+
+    public class NavigationsUpdateResponseDto : NavigationsCreateResponseDto { }
+
+    public class NavigationsUpdateParentIdRequestDto
+    {
+        public Guid? ParentId { get; set; }
+    }
 }

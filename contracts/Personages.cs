@@ -13,6 +13,17 @@ namespace QuaviNia.XTime.Store.Person
 namespace QuaviNia.XTime.Store.Person.Public.Dtos
 {
     public class PersonagesPageRequestDto : PagedResultRequestDto { }
-    public class PersonagesPageResponseDto { }
-    public class PersonageSpecialColumnsPageResponseDto { }
+
+    public class PersonagesPageResponseDto
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        public string Avatar { get; set; }
+        public string Title { get; set; }
+        public string Introduction { get; set; }
+        public bool IsHot { get; set; }
+        public int Sort { get; set; }
+    }
+
+    public class PersonageSpecialColumnsPageResponseDto : PersonagesPageResponseDto { }
 }

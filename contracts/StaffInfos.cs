@@ -1,11 +1,21 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Store.User.Store.Dtos;
 using Volo.Abp.Application.Dtos;
 
 namespace QuaviNia.XTime.Store.User
 {
-    public class StaffInfosDto { }
-    public class StaffInfosPageRequestDto : PagedResultRequestDto { }
-    public class StaffInfosPageDto { }
+    public class StaffInfosDto : StaffInfosUpdateDto
+    {
+        public Guid Id { get; set; }
+        public DateTime CreationTime { get; set; }
+    }
+
+    public class StaffInfosPageRequestDto : PagedResultRequestDto
+    {
+        public Guid? StoreId { get; set; }
+    }
+
+    public class StaffInfosPageDto : StaffInfosDto { }
 }
 
 namespace QuaviNia.XTime.Store.User.Public
@@ -31,8 +41,23 @@ namespace QuaviNia.XTime.Store.User.Store
 
 namespace QuaviNia.XTime.Store.User.Store.Dtos
 {
-    public class StaffInfosCreateDto { }
-    public class StaffInfosCreateResponseDto { }
-    public class StaffInfosUpdateDto { }
-    public class StaffInfosUpdateResponseDto { }
+    public class StaffInfosCreateDto : StaffInfosUpdateDto { }
+
+    public class StaffInfosCreateResponseDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class StaffInfosUpdateDto
+    {
+        [Required, StringLength(50)]
+        public string Name { get; set; }
+        public string Avatar { get; set; }
+        public string Title { get; set; }
+        public string Introduction { get; set; }
+        public string Phone { get; set; }
+        public int Sort { get; set; }
+    }
+
+    public class StaffInfosUpdateResponseDto : StaffInfosCreateResponseDto { }
 }
