@@ -52,7 +52,6 @@ namespace QuaviNia.XTime.Store.Advert.Store.Dtos
     public class AdvertsDto : AdvertsUpdateDto
     {
         public Guid Id { get; set; }
-        public DateTime CreationTime { get; set; }
     }
 
     public class AdvertsPageDto : AdvertsDto { }

@@ -37,7 +37,6 @@ namespace QuaviNia.XTime.Store.Store.Store.Dtos
     public class CategoriesDto : CategoriesUpdateDto
     {
         public Guid Id { get; set; }
-        public DateTime CreationTime { get; set; }
     }
 
     public class CategoriesCreateDto : CategoriesUpdateDto { }

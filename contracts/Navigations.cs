@@ -32,7 +32,6 @@ namespace QuaviNia.XTime.Store.Application.Store.Dtos
     public class NavigationsDto : NavigationsCreateDto
     {
         public Guid Id { get; set; }
-        public DateTime CreationTime { get; set; }
     }
 
     public class NavigationsCreateDto : NavigationsUpdateDto

@@ -7,7 +7,6 @@ namespace QuaviNia.XTime.Store.User
     public class StaffInfosDto : StaffInfosUpdateDto
     {
         public Guid Id { get; set; }
-        public DateTime CreationTime { get; set; }
     }
 
     public class StaffInfosPageRequestDto : PagedResultRequestDto
