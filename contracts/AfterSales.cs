@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Shop.Order.Dto.Admin;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopAfterSalesOrder;
 using QuaviNia.XTime.Store.Store.App.Dtos;
@@ -21,5 +22,13 @@ namespace QuaviNia.XTime.Store.Store.App
 
 namespace QuaviNia.XTime.Store.Store.App.Dtos
 {
-    public class CreateStoreAfterSalesOrderRequestDto { }
+    public class CreateStoreAfterSalesOrderRequestDto
+    {
+        public Guid OrderId { get; set; }
+
+        [Range(0.01, 1e9)]
+        public decimal Amount { get; set; }
+
+        public string Reason { get; set; }
+    }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.BaoFu.Payment.Dtos;
 using QuaviNia.XTime.Store.Store.Store.Dtos;
 using Volo.Abp.Application.Dtos;
@@ -24,21 +25,113 @@ namespace QuaviNia.XTime.Store.Store.Store
 
 namespace QuaviNia.XTime.Store.Store.Store.Dtos
 {
-    public class StoreBfAccountCreateRequestDto { }
-    public class StoreBfAccountCreateResponseDto { }
-    public class StoreBfAccountModifyRequestDto { }
-    public class StoreBfAccountDto { }
+    public class StoreBfAccountCreateRequestDto
+    {
+        [Required]
+        public string Name { get; set; }
+
+        [Required]
+        public string Phone { get; set; }
+
+        [Required]
+        public string BankCardNo { get; set; }
+    }
+
+    public class StoreBfAccountCreateResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public string ApplyNo { get; set; }
+
+        public string State { get; set; }
+    }
+
+    public class StoreBfAccountModifyRequestDto
+    {
+        public Guid RegisterId { get; set; }
+
+        [Required]
+        public string Phone { get; set; }
+
+        [Required]
+        public string BankCardNo { get; set; }
+    }
+
+    public class StoreBfAccountDto : StoreBfAccountCreateResponseDto
+    {
+        public string Name { get; set; }
+
+        public string Phone { get; set; }
+
+        public string BankCardNo { get; set; }
+
+        public string ContractNo { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
+
     public class StoreBfAccountRegisterPageRequestDto : PagedResultRequestDto { }
-    public class StoreBfAccountRegisterPageResponseDto { }
+    public class StoreBfAccountRegisterPageResponseDto : StoreBfAccountDto { }
     public class StoreBfAccountConfigPageRequestDto : PagedResultRequestDto { }
-    public class StoreBfAccountConfigPageResponseDto { }
+
+    public class StoreBfAccountConfigPageResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public Guid RegisterId { get; set; }
+
+        public string LoginNo { get; set; }
+
+        public string ContractNo { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
+
     public class StoreBfContractPageRequestDto : PagedResultRequestDto { }
-    public class StoreBfContractPageResponseDto { }
+
+    public class StoreBfContractPageResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public Guid RegisterId { get; set; }
+
+        public string ContractNo { get; set; }
+
+        public string Name { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
+
     public class StoreBfBalanceQueryRequestDto { }
-    public class StoreBfBalanceQueryResponseDto { }
-    public class StoreBfWithdrawalRequestDto { }
-    public class StoreBfWithdrawalResponseDto { }
+
+    public class StoreBfBalanceQueryResponseDto
+    {
+        public decimal Balance { get; set; }
+    }
+
+    public class StoreBfWithdrawalRequestDto
+    {
+        [Range(0.01, 1e9)]
+        public decimal Amount { get; set; }
+    }
+
+    public class StoreBfWithdrawalResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public string TradeNo { get; set; }
+
+        public string State { get; set; }
+    }
+
     public class StoreBfWithdrawalPageRequestDto : PagedResultRequestDto { }
-    public class StoreBfWithdrawalPageResponseDto { }
-    public class StoreBfWithdrawalDetailResponseDto { }
+
+    public class StoreBfWithdrawalPageResponseDto : StoreBfWithdrawalResponseDto
+    {
+        public decimal Amount { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
+
+    public class StoreBfWithdrawalDetailResponseDto : StoreBfWithdrawalPageResponseDto { }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations;
+using Microsoft.AspNetCore.Http;
 using QuaviNia.BaoFu.Payment.Dtos;
 using QuaviNia.XTime.Store.Store.Admin.Dtos;
 
@@ -23,12 +25,65 @@ namespace QuaviNia.XTime.Store.Store
 
 namespace QuaviNia.XTime.Store.Store.Admin.Dtos
 {
-    public class StoreBfMerchantCreateRequestDto { }
-    public class StoreBfMerchantCreateResponseDto { }
-    public class StoreBfMerchantCreateUploadRequestDto { }
-    public class StoreBfMerchantCreateUploadResponseDto { }
-    public class StoreBfMerchantReportRequestDto { }
-    public class StoreBfMerchantReportResponseDto { }
-    public class StoreBfMerchantAuthBindRequestDto { }
-    public class StoreBfMerchantAuthBindResponseDto { }
+    public class StoreBfMerchantCreateRequestDto
+    {
+        [Required]
+        public string Name { get; set; }
+
+        [Required]
+        public string Phone { get; set; }
+    }
+
+    public class StoreBfMerchantCreateResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public string MerchantNo { get; set; }
+
+        public string State { get; set; }
+    }
+
+    public class StoreBfMerchantCreateUploadRequestDto
+    {
+        public Guid Id { get; set; }
+
+        [Required]
+        public IFormFile File { get; set; }
+    }
+
+    public class StoreBfMerchantCreateUploadResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public string FileId { get; set; }
+    }
+
+    public class StoreBfMerchantReportRequestDto
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class StoreBfMerchantReportResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public string ReportNo { get; set; }
+    }
+
+    public class StoreBfMerchantAuthBindRequestDto
+    {
+        public Guid Id { get; set; }
+
+        [Required]
+        public string AppId { get; set; }
+
+        public bool Bind { get; set; }
+    }
+
+    public class StoreBfMerchantAuthBindResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public string AppId { get; set; }
+    }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using QuaviNia.XTime.Shop.Order.Dto.Admin;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopOrder;
 using QuaviNia.XTime.Store.Store.App.Dtos;
@@ -16,9 +17,37 @@ namespace QuaviNia.XTime.Store.Store
 
 namespace QuaviNia.XTime.Store.Store.App.Dtos
 {
-    public class StoreOrdersCreateRequestDto { }
-    public class TotalOrderRequestDto { }
-    public class TotalOrderResponseDto { }
+    public class StoreOrdersCreateRequestDto
+    {
+        [Required, MinLength(1)]
+        public List<StoreOrderLineDto> Items { get; set; }
+
+        [Required]
+        public string Address { get; set; }
+
+        public string Remark { get; set; }
+    }
+
+    public class StoreOrderLineDto
+    {
+        public Guid SkuId { get; set; }
+
+        [Range(1, 10000)]
+        public int Quantity { get; set; }
+    }
+
+    public class TotalOrderRequestDto
+    {
+        [Required]
+        public string TotalOrderNo { get; set; }
+    }
+
+    public class TotalOrderResponseDto
+    {
+        public string PaymentNo { get; set; }
+
+        public decimal Amount { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Store.Store.Store

@@ -1,4 +1,5 @@
 // Stand-in for the maker's Shop module (not available here): only the types this module's code uses.
+using System.ComponentModel.DataAnnotations;
 using Volo.Abp.Application.Dtos;
 
 namespace QuaviNia.XTime.Shop.Goods.Public.Dto
@@ -9,24 +10,118 @@ namespace QuaviNia.XTime.Shop.Goods.Public.Dto
 
 namespace QuaviNia.XTime.Shop.Shop.Dto.ShopOrder
 {
-    public class CreateShopOrderResponseDto { }
+    public class CreateShopOrderResponseDto
+    {
+        public string TotalOrderNo { get; set; }
+
+        public decimal TotalAmount { get; set; }
+
+        public List<QuaviNia.XTime.Shop.Order.Dto.Admin.OrdersDto> Orders { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Shop.Shop.Dto.ShopAfterSalesOrder
 {
-    public class CreateShopAfterSalesOrderResponseDto { }
+    public class CreateShopAfterSalesOrderResponseDto
+    {
+        public Guid Id { get; set; }
+    }
 }
 
 namespace QuaviNia.XTime.Shop.Order.Dto.Admin
 {
-    public class OrdersDto { }
-    public class OrdersPageRequestDto : PagedResultRequestDto { }
-    public class OrdersPageResponseDto { }
-    public class OrderCreateUpdateResponseDto { }
-    public class UpdateOrderStatusRequestDto { }
-    public class UpdateOrderRemarkRequestDto { }
-    public class UpdateOrderPriceRequestDto { }
-    public class UpdateOrderAddressRequestDto { }
-    public class AfterSaleStatusChangeRequestDto { }
-    public class AfterSaleStatusChangeResponseDto { }
+    public enum OrderStatus { Unpaid, Paid, Shipped, Completed, Closed, Refunded }
+
+    public enum AfterSaleStatus { Applied, Approved, Rejected, Refunded }
+
+    public class OrdersPageResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public Guid StoreId { get; set; }
+
+        public Guid UserId { get; set; }
+
+        public string TotalOrderNo { get; set; }
+
+        public string OrderNo { get; set; }
+
+        public decimal Amount { get; set; }
+
+        public OrderStatus Status { get; set; }
+
+        public string Address { get; set; }
+
+        public string Remark { get; set; }
+
+        public DateTime CreationTime { get; set; }
+    }
+
+    public class OrdersDto : OrdersPageResponseDto
+    {
+        public List<OrderItemDto> Items { get; set; }
+    }
+
+    public class OrderItemDto
+    {
+        public Guid SkuId { get; set; }
+
+        public string Name { get; set; }
+
+        public decimal Price { get; set; }
+
+        public int Quantity { get; set; }
+    }
+
+    public class OrdersPageRequestDto : PagedResultRequestDto
+    {
+        public OrderStatus? Status { get; set; }
+
+        public string OrderNo { get; set; }
+    }
+
+    public class OrderCreateUpdateResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public OrderStatus Status { get; set; }
+
+        public decimal Amount { get; set; }
+    }
+
+    public class UpdateOrderStatusRequestDto
+    {
+        public OrderStatus Status { get; set; }
+    }
+
+    public class UpdateOrderRemarkRequestDto
+    {
+        public string Remark { get; set; }
+    }
+
+    public class UpdateOrderPriceRequestDto
+    {
+        [Range(0.01, 1e9)]
+        public decimal Amount { get; set; }
+    }
+
+    public class UpdateOrderAddressRequestDto
+    {
+        [Required]
+        public string Address { get; set; }
+    }
+
+    public class AfterSaleStatusChangeRequestDto
+    {
+        public AfterSaleStatus Status { get; set; }
+    }
+
+    public class AfterSaleStatusChangeResponseDto
+    {
+        public Guid Id { get; set; }
+
+        public AfterSaleStatus Status { get; set; }
+
+        public string RefundNo { get; set; }
+    }
 }
