@@ -69,6 +69,8 @@ namespace QuaviNia.XTime.Store.Store.App
     public class StoreAfterSalesOrdersAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor, BaoFuPaymentClient baoFu)
         : StoreAppService(db, httpContextAccessor), IStoreAfterSalesOrdersAppService, ITransientDependency
     {
+        private readonly IHttpContextAccessor _http = httpContextAccessor;
+
         public async Task<CreateShopAfterSalesOrderResponseDto> StoreCreateAfterSalesOrderAsync(CreateStoreAfterSalesOrderRequestDto input)
         {
             var userId = CurrentUserId;
@@ -93,7 +95,7 @@ namespace QuaviNia.XTime.Store.Store.App
         /// </summary>
         public async Task StoreAfterSaleOrderPaySplitRefundCallBackAsync(string paymentChannelsId)
         {
-            var refund = await baoFu.NotifyAsync("REFUND", httpContextAccessor.HttpContext!.Request.Body);
+            var refund = await baoFu.NotifyAsync("REFUND", _http.HttpContext!.Request.Body);
             var request = refund == null ? null : await Db.StoreAfterSalesOrders.FirstOrDefaultAsync(a => a.RefundNo == refund.TradeNo);
             if (request == null)
             {

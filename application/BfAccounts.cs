@@ -120,6 +120,8 @@ namespace QuaviNia.XTime.Store.Store.Store
     public class StoreBfAccountStoreAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor, BaoFuPaymentClient baoFu)
         : StoreAppService(db, httpContextAccessor), IStoreBfAccountStoreAppService, ITransientDependency
     {
+        private readonly IHttpContextAccessor _http = httpContextAccessor;
+
         public async Task<StoreBfAccountCreateResponseDto> CreateAsync(StoreBfAccountCreateRequestDto input)
         {
             var row = input.ToEntity();
@@ -134,7 +136,7 @@ namespace QuaviNia.XTime.Store.Store.Store
         public async Task OpenNotifyAsync(string registerId)
         {
             var row = await GetOrNotFoundAsync(Db.StoreBfAccountRegisters, Guid.TryParse(registerId, out var id) ? id : Guid.Empty);
-            var t = await baoFu.NotifyAsync("ACCOUNT", httpContextAccessor.HttpContext!.Request.Body);
+            var t = await baoFu.NotifyAsync("ACCOUNT", _http.HttpContext!.Request.Body);
             if (t?.TradeNo == row.ApplyNo)
             {
                 await RecordAsync(row, t);
@@ -206,7 +208,7 @@ namespace QuaviNia.XTime.Store.Store.Store
 
         public async Task WithdrawalNotifyAsync(string registerId)
         {
-            var t = await baoFu.NotifyAsync("WITHDRAW", httpContextAccessor.HttpContext!.Request.Body);
+            var t = await baoFu.NotifyAsync("WITHDRAW", _http.HttpContext!.Request.Body);
             var row = t == null ? null : await Db.StoreBfWithdrawals.FirstOrDefaultAsync(w => w.TradeNo == t.TradeNo);
             if (row?.RegisterId.ToString() == registerId)
             {
@@ -233,6 +235,8 @@ namespace QuaviNia.XTime.Store.Store
     public class StoreBfMerchantRegisterAdminService(StoreDbContext db, IHttpContextAccessor httpContextAccessor, BaoFuPaymentClient baoFu)
         : StoreAppService(db, httpContextAccessor), IStoreBfMerchantRegisterAdminService, ITransientDependency
     {
+        private readonly IHttpContextAccessor _http = httpContextAccessor;
+
         private static ResponseData<T> Ok<T>(T data) => new() { Message = "success", Data = data };
 
         private async Task<StoreBfMerchantRegisters> ApplyAsync(Guid id, Func<string, BaoFuTrade> call)
@@ -262,7 +266,7 @@ namespace QuaviNia.XTime.Store.Store
         public async Task ApplyNotifyAsync(string bfMerchantRegisterId)
         {
             var row = await GetOrNotFoundAsync(Db.StoreBfMerchantRegisters, Guid.TryParse(bfMerchantRegisterId, out var id) ? id : Guid.Empty);
-            var t = await baoFu.NotifyAsync("MERCHANT", httpContextAccessor.HttpContext!.Request.Body);
+            var t = await baoFu.NotifyAsync("MERCHANT", _http.HttpContext!.Request.Body);
             if (t?.TradeNo == row.MerchantNo)
             {
                 row.State = t.State;

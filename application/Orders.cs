@@ -75,6 +75,8 @@ namespace QuaviNia.XTime.Store.Store
     public class StoreOrdersAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor, BaoFuPaymentClient baoFu)
         : StoreAppService(db, httpContextAccessor), IStoreOrdersAppService, ITransientDependency
     {
+        private readonly IHttpContextAccessor _http = httpContextAccessor;
+
         /// <summary>
         /// Takes the stock of each SKU and makes one order per shop under one total order number.
         /// </summary>
@@ -132,7 +134,7 @@ namespace QuaviNia.XTime.Store.Store
         /// </summary>
         private async Task ApplyPaymentAsync()
         {
-            var pay = await baoFu.NotifyAsync("PAY", httpContextAccessor.HttpContext!.Request.Body);
+            var pay = await baoFu.NotifyAsync("PAY", _http.HttpContext!.Request.Body);
             if (pay?.State == BaoFuPaymentClient.Success)
             {
                 var orders = await Db.StoreOrders.Where(o => o.PaymentNo == pay.TradeNo && o.Status == OrderStatus.Unpaid).ToListAsync();
