@@ -34,15 +34,6 @@ namespace QuaviNia.XTime.Store.Store.Admin.Dtos
         public string Phone { get; set; }
     }
 
-    public class StoreBfMerchantCreateResponseDto
-    {
-        public Guid Id { get; set; }
-
-        public string MerchantNo { get; set; }
-
-        public string State { get; set; }
-    }
-
     public class StoreBfMerchantCreateUploadRequestDto
     {
         public Guid Id { get; set; }
@@ -51,39 +42,21 @@ namespace QuaviNia.XTime.Store.Store.Admin.Dtos
         public IFormFile File { get; set; }
     }
 
-    public class StoreBfMerchantCreateUploadResponseDto
-    {
-        public Guid Id { get; set; }
-
-        public string FileId { get; set; }
-    }
-
     public class StoreBfMerchantReportRequestDto
     {
         public Guid Id { get; set; }
     }
 
-    public class StoreBfMerchantReportResponseDto
+    public class StoreBfMerchantAuthBindRequestDto : StoreBfMerchantReportRequestDto
     {
-        public Guid Id { get; set; }
-
-        public string ReportNo { get; set; }
-    }
-
-    public class StoreBfMerchantAuthBindRequestDto
-    {
-        public Guid Id { get; set; }
-
         [Required]
         public string AppId { get; set; }
 
         public bool Bind { get; set; }
     }
 
-    public class StoreBfMerchantAuthBindResponseDto
-    {
-        public Guid Id { get; set; }
-
-        public string AppId { get; set; }
-    }
+    public class StoreBfMerchantCreateResponseDto : MerchantQueryResponseDto { }
+    public class StoreBfMerchantCreateUploadResponseDto : MerchantQueryResponseDto { }
+    public class StoreBfMerchantReportResponseDto : MerchantQueryResponseDto { }
+    public class StoreBfMerchantAuthBindResponseDto : MerchantQueryResponseDto { }
 }

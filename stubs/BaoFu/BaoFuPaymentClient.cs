@@ -1,130 +1,94 @@
-// Stand-in for the BaoFu payment provider (宝付, a billing service not reachable here) and the maker's
-// client of it: one instance keeps accounts, merchant registrations, payments, refunds and withdrawals
-// in memory and answers from that state. What it starts stays PROCESSING until the provider's
-// notification {"tradeNo","amount","state"} is posted to the project's callback route and handed to
-// NotifyAsync; in a test or a try the caller plays the provider and posts it. An account's balance is
-// what its paid payments credited, less refunds and withdrawals (counted from their request on).
+// Stand-in for the BaoFu payment provider (宝付, not reachable here) and the maker's client of it, with
+// its state in memory. A trade stays PROCESSING until the provider's notification
+// {"tradeNo","amount","state"} is posted to the project's callback route, whose request NotifyAsync
+// reads; in a test the caller plays the provider.
 using System.Collections.Concurrent;
 using System.Text.Json;
+using Microsoft.AspNetCore.Http;
 using Volo.Abp;
 using Volo.Abp.DependencyInjection;
 
-namespace QuaviNia.BaoFu.Payment
+namespace QuaviNia.BaoFu.Payment;
+
+public class BaoFuTrade
 {
-    public class BaoFuNotification
+    public string TradeNo { get; set; }
+
+    public decimal Amount { get; set; }
+
+    public string State { get; set; }
+
+    public string Kind { get; set; }
+
+    /// <summary>
+    /// What the trade adds to each account, by login number.
+    /// </summary>
+    public Dictionary<string, decimal> Credits { get; set; } = [];
+
+    public Dictionary<string, string> Data { get; set; } = [];
+}
+
+public class BaoFuPaymentClient(IHttpContextAccessor httpContextAccessor) : ISingletonDependency
+{
+    public const string Success = "SUCCESS";
+
+    private readonly ConcurrentDictionary<string, BaoFuTrade> _trades = new();
+
+    private static string NewNo(string prefix) => prefix + Guid.NewGuid().ToString("N")[..12].ToUpper();
+
+    /// <summary>
+    /// Starts a trade of a kind: PAY, REFUND, WITHDRAW, ACCOUNT (an account application) or MERCHANT.
+    /// </summary>
+    public BaoFuTrade Start(string kind, decimal amount = 0, Dictionary<string, decimal> credits = null, Dictionary<string, string> data = null)
     {
-        public string TradeNo { get; set; }
-
-        public decimal Amount { get; set; }
-
-        public string State { get; set; }
+        var t = new BaoFuTrade { TradeNo = NewNo(kind[..2]), Kind = kind, Amount = amount, State = "PROCESSING", Credits = credits ?? [], Data = data ?? [] };
+        return _trades[t.TradeNo] = t;
     }
 
-    public class BaoFuTrade : BaoFuNotification
+    public BaoFuTrade Get(string kind, string tradeNo, bool succeeded = false) =>
+        _trades.GetValueOrDefault(tradeNo ?? "") is { } t && t.Kind == kind && (!succeeded || t.State == Success)
+            ? t : throw new UserFriendlyException($"宝付：没有成功的 {tradeNo}");
+
+    /// <summary>
+    /// What paid payments credited, less refunds and withdrawals from their request on.
+    /// </summary>
+    public decimal GetBalance(string loginNo) => _trades.Values
+        .Where(t => t.State == Success || t.State == "PROCESSING" && t.Kind is "REFUND" or "WITHDRAW")
+        .Sum(t => t.Credits.GetValueOrDefault(loginNo));
+
+    public BaoFuTrade Debit(string kind, string loginNo, decimal amount) =>
+        amount <= GetBalance(loginNo) ? Start(kind, amount, new() { [loginNo] = -amount }) : throw new UserFriendlyException("宝付：余额不足");
+
+    public BaoFuTrade Set(string kind, string tradeNo, bool succeeded, string key, string value)
     {
-        public string Kind { get; init; }
-
-        public Dictionary<string, decimal> Credits { get; init; }
-
-        public Dictionary<string, string> Data { get; init; }
+        var t = Get(kind, tradeNo, succeeded);
+        t.Data[key] = value;
+        return t;
     }
 
-    public class BaoFuPaymentClient : ISingletonDependency
+    public BaoFuTrade Upload(string merchantNo) => Set("MERCHANT", merchantNo, false, "fileId", NewNo("F"));
+
+    /// <summary>
+    /// Reports an opened merchant to the WeChat channel (入驻).
+    /// </summary>
+    public BaoFuTrade Report(string merchantNo) => Set("MERCHANT", merchantNo, true, "reportNo", NewNo("R"));
+
+    /// <summary>
+    /// Applies the posted notification to a processing trade of that kind with the same amount; otherwise
+    /// nothing changes and the answer is null.
+    /// </summary>
+    public async Task<BaoFuTrade> NotifyAsync(string kind)
     {
-        public const string Processing = "PROCESSING", Success = "SUCCESS", Fail = "FAIL";
-
-        private readonly ConcurrentDictionary<string, BaoFuTrade> _trades = new();
-
-        private BaoFuTrade Start(string kind, decimal amount, Dictionary<string, decimal> credits, Dictionary<string, string> data = null)
+        var n = await JsonSerializer.DeserializeAsync<BaoFuTrade>(httpContextAccessor.HttpContext!.Request.Body, JsonSerializerOptions.Web);
+        if (_trades.GetValueOrDefault(n?.TradeNo ?? "") is not { State: "PROCESSING" } t || t.Kind != kind || t.Amount != n.Amount || n.State is not (Success or "FAIL"))
         {
-            var no = kind[..2] + DateTime.Now.ToString("yyMMddHHmmss") + Random.Shared.Next(100000, 1000000);
-            return _trades[no] = new BaoFuTrade { TradeNo = no, Kind = kind, Amount = amount, State = Processing, Credits = credits, Data = data ?? [] };
+            return null;
         }
-
-        public BaoFuTrade Get(string kind, string tradeNo) =>
-            tradeNo != null && _trades.TryGetValue(tradeNo, out var t) && t.Kind == kind ? t : throw new UserFriendlyException($"宝付：{tradeNo} 不存在");
-
-        private BaoFuTrade GetDone(string kind, string tradeNo) =>
-            Get(kind, tradeNo) is { State: Success } t ? t : throw new UserFriendlyException($"宝付：{tradeNo} 未成功");
-
-        public decimal GetBalance(string loginNo) => _trades.Values
-            .Where(t => t.State == Success || t.State == Processing && t.Kind is "REFUND" or "WITHDRAW")
-            .Sum(t => t.Credits.GetValueOrDefault(loginNo));
-
-        private BaoFuTrade Debit(string kind, string loginNo, decimal amount, Dictionary<string, string> data = null) =>
-            amount <= GetBalance(loginNo) ? Start(kind, amount, new() { [loginNo] = -amount }, data) : throw new UserFriendlyException("宝付：余额不足");
-
-        /// <summary>
-        /// A payment crediting each account (login number) its share.
-        /// </summary>
-        public BaoFuTrade Pay(Dictionary<string, decimal> credits) => Start("PAY", credits.Values.Sum(), credits);
-
-        public BaoFuTrade Refund(string payNo, string loginNo, decimal amount) =>
-            Debit("REFUND", loginNo, amount, new() { ["payNo"] = GetDone("PAY", payNo).TradeNo });
-
-        public BaoFuTrade Withdraw(string loginNo, decimal amount) => Debit("WITHDRAW", loginNo, amount);
-
-        public BaoFuTrade OpenAccount(string loginNo, Dictionary<string, string> data) => Start("ACCOUNT", 0, [], new(data) { ["loginNo"] = loginNo });
-
-        public BaoFuTrade ModifyAccount(string applyNo, Dictionary<string, string> changes)
+        if (kind == "ACCOUNT")
         {
-            var t = GetDone("ACCOUNT", applyNo);
-            foreach (var (key, value) in changes)
-            {
-                t.Data[key] = value;
-            }
-            return t;
+            t.Data["contractNo"] = NewNo("CT");
         }
-
-        public BaoFuTrade OpenMerchant(Dictionary<string, string> data) => Start("MERCHANT", 0, [], data);
-
-        public BaoFuTrade Upload(string merchantNo, string fileName, long length)
-        {
-            var t = Get("MERCHANT", merchantNo);
-            t.Data["fileId"] = $"F{Guid.NewGuid():N}"[..13];
-            t.Data["file"] = $"{fileName} ({length} B)";
-            return t;
-        }
-
-        /// <summary>
-        /// Reports an opened merchant to the WeChat channel (入驻).
-        /// </summary>
-        public BaoFuTrade Report(string merchantNo)
-        {
-            var t = GetDone("MERCHANT", merchantNo);
-            t.Data["reportNo"] = $"R{Guid.NewGuid():N}"[..13];
-            return t;
-        }
-
-        public BaoFuTrade AuthBind(string merchantNo, string appId, bool bind)
-        {
-            var t = Get("MERCHANT", merchantNo);
-            if (!t.Data.ContainsKey("reportNo"))
-            {
-                throw new UserFriendlyException("宝付：商户未入驻");
-            }
-            t.Data["appId"] = bind ? appId : null;
-            return t;
-        }
-
-        /// <summary>
-        /// Applies a posted notification to a processing trade of that kind with the same amount;
-        /// otherwise nothing changes and the answer is null.
-        /// </summary>
-        public async Task<BaoFuTrade> NotifyAsync(string kind, Stream body)
-        {
-            var n = await JsonSerializer.DeserializeAsync<BaoFuNotification>(body, JsonSerializerOptions.Web);
-            if (n?.TradeNo == null || !_trades.TryGetValue(n.TradeNo, out var t) || t.Kind != kind
-                || t.State != Processing || t.Amount != n.Amount || n.State is not (Success or Fail))
-            {
-                return null;
-            }
-            if (kind == "ACCOUNT" && n.State == Success)
-            {
-                t.Data["contractNo"] = $"CT{Guid.NewGuid():N}"[..14];
-            }
-            t.State = n.State;
-            return t;
-        }
+        t.State = n.State;
+        return t;
     }
 }

@@ -15,6 +15,8 @@ namespace QuaviNia.BaoFu.Payment.Dtos
 
     public class MerchantQueryResponseDto
     {
+        public Guid Id { get; set; }
+
         public string MerchantNo { get; set; }
 
         public string State { get; set; }

@@ -84,10 +84,6 @@ namespace QuaviNia.XTime.Shop.Order.Dto.Admin
 
         public Guid StoreId { get; set; }
 
-        public Guid UserId { get; set; }
-
-        public string TotalOrderNo { get; set; }
-
         public string OrderNo { get; set; }
 
         public decimal Amount { get; set; }
@@ -127,10 +123,6 @@ namespace QuaviNia.XTime.Shop.Order.Dto.Admin
     public class OrderCreateUpdateResponseDto
     {
         public Guid Id { get; set; }
-
-        public OrderStatus Status { get; set; }
-
-        public decimal Amount { get; set; }
     }
 
     public class UpdateOrderStatusRequestDto
@@ -163,8 +155,6 @@ namespace QuaviNia.XTime.Shop.Order.Dto.Admin
     public class AfterSaleStatusChangeResponseDto
     {
         public Guid Id { get; set; }
-
-        public AfterSaleStatus Status { get; set; }
 
         public string RefundNo { get; set; }
     }
