@@ -26,9 +26,6 @@ public class OrderTests(StoreApiFactory factory)
     private static Task<JsonElement> PayAsync(HttpClient customer, JsonElement total) =>
         customer.SendAsync("POST", App + "total-order/pay", new { totalOrderNo = total.GetProperty("totalOrderNo").GetString() });
 
-    /// <summary>
-    /// Orders one SKU and pays, playing the provider; the order.
-    /// </summary>
     internal static async Task<JsonElement> PaidOrderAsync(StoreApiFactory factory, HttpClient customer, Guid skuId, int quantity)
     {
         var total = await customer.SendAsync("POST", App + "total-order", Order((skuId, quantity)));
