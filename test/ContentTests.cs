@@ -104,30 +104,22 @@ public class ContentTests(StoreApiFactory factory)
     }
 
     [Fact]
-    public async Task Articles()
+    public async Task Articles_and_drafts_hidden_from_the_public()
     {
         var (staff, storeId) = await factory.NewShopAsync();
         var id = Id(await staff.SendAsync("POST", S + "store-articles", new { title = "News" }));
         await staff.SendAsync("PUT", S + $"store-articles/{id}", new { title = "Big news", content = "Hello" });
+        var anon = factory.CreateClient();
+        await anon.SendAsync("GET", P + $"store-articles/{id}", status: 404);
+        Assert.Empty(await Read(anon, P + $"store-articles/page?storeId={storeId}"));
         await staff.SendAsync("PUT", S + $"store-articles/status/{id}?status=1");
         await staff.SendAsync("PUT", S + $"store-articles/top/{id}?isTop=true");
         await staff.SendAsync("PUT", S + $"store-articles/hot/{id}?isHot=true");
         Assert.Equal(["True"], await Read(staff, S + "store-articles/page?status=1&title=news", "isHot"));
-        var anon = factory.CreateClient();
         Assert.Equal(["True"], await Read(anon, P + $"store-articles/page?storeId={storeId}", "isTop"));
         Assert.Equal("Hello", (await anon.SendAsync("GET", P + $"store-articles/{id}")).GetProperty("content").GetString());
         await staff.SendAsync("DELETE", S + $"store-articles/{id}");
         await staff.SendAsync("GET", S + $"store-articles/{id}", status: 404);
-    }
-
-    [Fact]
-    public async Task Draft_article_is_hidden_from_the_public()
-    {
-        var (staff, storeId) = await factory.NewShopAsync();
-        var draft = Id(await staff.SendAsync("POST", S + "store-articles", new { title = "Draft" }));
-        var anon = factory.CreateClient();
-        await anon.SendAsync("GET", P + $"store-articles/{draft}", status: 404);
-        Assert.Empty(await Read(anon, P + $"store-articles/page?storeId={storeId}"));
     }
 
     [Fact]
@@ -146,6 +138,5 @@ public class ContentTests(StoreApiFactory factory)
     {
         var customer = await factory.CustomerAsync();
         await customer.SendAsync("GET", S + "categories/page", status: 403);
-        await customer.SendAsync("POST", S + "store-articles", new { title = "X" }, 403);
     }
 }

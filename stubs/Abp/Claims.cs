@@ -1,5 +1,5 @@
 // Stand-in for Volo.Abp.Security.Claims and Volo.Abp.MultiTenancy (not served here): the token's
-// claim names, and a current tenant that is the host unless changed.
+// claim names, and the current tenant: the host, as this back end has no tenants.
 namespace Volo.Abp.Security.Claims
 {
     public static class AbpClaimTypes
@@ -21,19 +21,10 @@ namespace Volo.Abp.MultiTenancy
     public interface ICurrentTenant
     {
         Guid? Id { get; }
-
-        IDisposable Change(Guid? id);
     }
 
     public class CurrentTenant : ICurrentTenant, Volo.Abp.DependencyInjection.IScopedDependency
     {
-        public Guid? Id { get; private set; }
-
-        public IDisposable Change(Guid? id)
-        {
-            var parent = Id;
-            Id = id;
-            return new Volo.Abp.DisposeAction(() => Id = parent);
-        }
+        public Guid? Id => null;
     }
 }
