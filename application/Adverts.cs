@@ -68,7 +68,7 @@ public class AdvertsStoreAppService(StoreDbContext db, IHttpContextAccessor h)
     public async Task<AdvertsCreateResponseDto> CreateAsync(AdvertsCreateDto input) => new() { Id = await SaveAsync(null, input) };
 
     public async Task<PagedResultDto<AdvertsPageDto>> GetPageAsync(AdvertsPageRequestDto input) =>
-        await PageAsync((await InStoreAsync()).Sorted(), input, e => e.ToDto());
+        await PageAsync((await InStoreAsync<StoreAdvert>()).Sorted(), input, e => e.ToDto());
 
     /// <summary>
     /// An advert goes only into an advert space that exists.

@@ -258,8 +258,7 @@ public class AppointmentOrdersStoreAppService(StoreDbContext db, IHttpContextAcc
 {
     public async Task<PagedResultDto<AppointmentOrdersPageResponseDto>> GetPageAsync(AppointmentOrdersPageRequestDto input)
     {
-        var storeId = await GetCurrentStoreIdAsync();
-        return await PageAsync(Db.AppointmentOrders.Where(o => o.StoreId == storeId).OrderByDescending(o => o.CreationTime), input, o => o.ToPageDto());
+        return await PageAsync((await InStoreAsync<AppointmentOrders>()).OrderByDescending(o => o.CreationTime), input, o => o.ToPageDto());
     }
 
     public async Task<AppointmentOrdersDto> SelectAsync(Guid id) => (await GetInStoreAsync<AppointmentOrders>(id)).ToDto();

@@ -84,6 +84,6 @@ public class ArticlesStoreAppService(StoreDbContext db, IHttpContextAccessor h)
         new() { Id = await SaveAsync(null, e => { input.Apply(e); e.SetStatus(input.Status); }) };
 
     public async Task<PagedResultDto<AdminDtos.ArticlesPageDto>> GetPageAsync(AdminDtos.ArticlesPageRequestDto input) =>
-        await PageAsync((await InStoreAsync()).WhereIf(!string.IsNullOrEmpty(input.Title), e => e.Title.Contains(input.Title))
+        await PageAsync((await InStoreAsync<StoreArticle>()).WhereIf(!string.IsNullOrEmpty(input.Title), e => e.Title.Contains(input.Title))
             .WhereIf(input.Status.HasValue, e => e.Status == input.Status).Ordered(), input, e => e.ToAdminPageDto());
 }

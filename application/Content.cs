@@ -52,12 +52,6 @@ public static partial class SortedExtensions
 public abstract class ContentStoreAppService<T>(StoreDbContext db, IHttpContextAccessor h) : StoreAppService(db, h)
     where T : ContentEntity, new()
 {
-    protected async Task<IQueryable<T>> InStoreAsync()
-    {
-        var storeId = await GetCurrentStoreIdAsync();
-        return Db.Set<T>().Where(e => e.StoreId == storeId);
-    }
-
     /// <summary>
     /// Applies the change to the shop's row of that id, or to a new row of the shop when id is null.
     /// </summary>
@@ -163,7 +157,7 @@ public class CategoriesStoreAppService(StoreDbContext db, IHttpContextAccessor h
     : ContentStoreAppService<Category>(db, h), ICategoriesStoreAppService, ITransientDependency
 {
     public async Task<PagedResultDto<CategoriesPageDto>> GetPageAsync(CategoriesPageRequestDto input) =>
-        await PageAsync((await InStoreAsync()).Sorted(), input, e => e.ToDto());
+        await PageAsync((await InStoreAsync<Category>()).Sorted(), input, e => e.ToDto());
 
     public async Task<CategoriesDto> GetAsync(Guid id) => (await GetInStoreAsync<Category>(id)).ToDto();
 
@@ -187,7 +181,7 @@ public class NavigationsStoreAppService(StoreDbContext db, IHttpContextAccessor 
     public async Task<NavigationsDto> GetAsync(Guid id) => (await GetInStoreAsync<Navigation>(id)).ToDto();
 
     public async Task<PagedResultDto<NavigationsPageResponseDto>> GetPageAsync(NavigationsPageRequestDto input) =>
-        await PageAsync((await InStoreAsync()).Sorted(), input, e => e.ToDto());
+        await PageAsync((await InStoreAsync<Navigation>()).Sorted(), input, e => e.ToDto());
 
     public async Task<NavigationsCreateResponseDto> InsertAsync(NavigationsCreateDto input)
     {
@@ -236,7 +230,7 @@ public class StaffInfosStoreAppService(StoreDbContext db, IHttpContextAccessor h
     public async Task<StaffInfosDto> GetAsync(Guid id) => (await GetInStoreAsync<StaffInfo>(id)).ToDto();
 
     public async Task<PagedResultDto<StaffInfosPageDto>> GetPageAsync(StaffInfosPageRequestDto input) =>
-        await PageAsync((await InStoreAsync()).Sorted(), input, e => e.ToDto());
+        await PageAsync((await InStoreAsync<StaffInfo>()).Sorted(), input, e => e.ToDto());
 
     public async Task<StaffInfosCreateResponseDto> InsertAsync(StaffInfosCreateDto input) =>
         new() { Id = await SaveAsync(null, input.Apply) };

@@ -104,8 +104,7 @@ namespace QuaviNia.XTime.Store.Store.Store
     {
         public async Task<PagedResultDto<GoodsPageResponseDto>> GetGoodsPageAsync(GoodsPageRequestDto input)
         {
-            var storeId = await GetCurrentStoreIdAsync();
-            var query = Db.StoreGoods.Where(g => g.StoreId == storeId)
+            var query = (await InStoreAsync<StoreGoods>())
                 .WhereIf(!string.IsNullOrEmpty(input.Name), g => g.Name.Contains(input.Name))
                 .WhereIf(input.CategoryId.HasValue, g => g.CategoryId == input.CategoryId)
                 .WhereIf(input.Status.HasValue, g => g.Status == input.Status)

@@ -137,8 +137,7 @@ public class StoreOrdersStoreService(StoreDbContext db, IHttpContextAccessor h)
 {
     public async Task<PagedResultDto<OrdersPageResponseDto>> GetOrdersPageAsync(OrdersPageRequestDto input)
     {
-        var storeId = await GetCurrentStoreIdAsync();
-        var query = Db.StoreOrders.Where(o => o.StoreId == storeId)
+        var query = (await InStoreAsync<StoreOrders>())
             .WhereIf(input.Status.HasValue, o => o.Status == input.Status)
             .WhereIf(!string.IsNullOrEmpty(input.OrderNo), o => o.OrderNo.Contains(input.OrderNo));
         return await PageAsync(query.OrderByDescending(o => o.CreationTime), input, o => o.ToPageDto());

@@ -59,12 +59,20 @@ public abstract class StoreAppService(StoreDbContext db, IHttpContextAccessor ht
     }
 
     /// <summary>
+    /// The rows of the caller's shop.
+    /// </summary>
+    protected async Task<IQueryable<T>> InStoreAsync<T>() where T : class, IStoreEntity
+    {
+        var storeId = await GetCurrentStoreIdAsync();
+        return Db.Set<T>().Where(e => e.StoreId == storeId);
+    }
+
+    /// <summary>
     /// A row of the caller's shop; another shop's row is not found.
     /// </summary>
     protected async Task<T> GetInStoreAsync<T>(Guid id) where T : class, IStoreEntity
     {
-        var storeId = await GetCurrentStoreIdAsync();
-        return await Db.Set<T>().FirstOrDefaultAsync(e => e.Id == id && e.StoreId == storeId)
+        return await (await InStoreAsync<T>()).FirstOrDefaultAsync(e => e.Id == id)
                ?? throw new EntityNotFoundException(typeof(T), id);
     }
 

@@ -22,8 +22,7 @@ namespace QuaviNia.XTime.Store.Store.Store
     {
         public async Task<PagedResultDto<StoreCustomersPageResponseDto>> GetPageAsync(StoreCustomersPageRequestDto input)
         {
-            var storeId = await GetCurrentStoreIdAsync();
-            var query = Db.StoreCustomers.Where(c => c.StoreId == storeId).OrderByDescending(c => c.CreationTime);
+            var query = (await InStoreAsync<StoreCustomers>()).OrderByDescending(c => c.CreationTime);
             return await PageAsync(query, input, c => c.ToPageDto());
         }
 
