@@ -161,7 +161,8 @@ namespace QuaviNia.XTime.Store.Store.Public
         : StoreAppService(db, httpContextAccessor), IStoresPublicAppService, ITransientDependency
     {
         public Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input) =>
-            PageAsync(Db.Stores.OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime), input, s => s.ToPageDto());
+            PageAsync(Db.Stores.Where(s => string.IsNullOrEmpty(input.Name) || s.Name.Contains(input.Name))
+                .OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime), input, s => s.ToPageDto());
 
         public Task<PagedResultDto<StoresSpecialColumnsPageResponseDto>> GetSpecialColumnPageAsync(StoresPageRequestDto input) =>
             PageAsync(Db.Stores.Where(s => s.IsHot).OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime), input, s => s.ToSpecialDto());

@@ -10,6 +10,10 @@ namespace QuaviNia.XTime.Store.Appointment
 
         public Guid StoreId { get; set; }
 
+        public bool IsHot { get; set; }
+
+        public bool IsTop { get; set; }
+
         public DateTime CreationTime { get; set; }
     }
 
@@ -154,10 +158,6 @@ namespace QuaviNia.XTime.Store.Appointment.Store.Dtos
         public Guid? StaffInfoId { get; set; }
 
         public bool IsEnabled { get; set; }
-
-        public bool IsHot { get; set; }
-
-        public bool IsTop { get; set; }
 
         public int Sort { get; set; }
 

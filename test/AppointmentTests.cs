@@ -63,13 +63,14 @@ public class AppointmentTests(StoreApiFactory factory)
     [Fact]
     public async Task Admin_pages_items_and_sets_hot_top_and_sort()
     {
-        var (_, storeId, on, off) = await ShopAsync();
+        var (staff, storeId, on, off) = await ShopAsync();
         var admin = await factory.AdminAsync();
         const string url = "api/store/admin/appointment-skus";
         await admin.SendAsync("PUT", url + "/is-hot", new { ids = new[] { on, off }, isHot = true });
         await admin.SendAsync("PUT", url + "/is-top", new { ids = new[] { off }, isTop = true });
         await admin.SendAsync("PUT", url + "/sort", new { id = on, sort = 7 });
         Assert.Equal(off, FirstId(await admin.SendAsync("GET", $"{url}/page?storeId={storeId}")));
+        await staff.SendAsync("PUT", $"{Skus}/{on}", new { name = "Cut", price = 40m });
         Assert.True((await admin.SendAsync("GET", $"{url}/{on}")).GetProperty("isHot").GetBoolean());
     }
 

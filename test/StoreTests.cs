@@ -29,6 +29,7 @@ public class StoreTests(StoreApiFactory factory)
 
         var anonymous = factory.CreateClient();
         Assert.Equal(id, First(await anonymous.SendAsync("GET", "api/store/public/stores/page")));
+        Assert.Equal("1", Get(await anonymous.SendAsync("GET", $"api/store/public/stores/page?name={name}"), "totalCount"));
         Assert.Equal(id, First(await anonymous.SendAsync("GET", "api/store/public/stores/special-column-page")));
         await anonymous.SendAsync("GET", $"api/store/public/stores/{id}");
         Assert.Equal("1", Get(await anonymous.SendAsync("GET", $"api/store/public/stores/{id}"), "viewCount"));
