@@ -52,6 +52,8 @@ namespace QuaviNia.XTime.Store
         public DbSet<Store.Stores> Stores { get; set; }
 
         public DbSet<Store.StoreUsers> StoreUsers { get; set; }
+
+        public IQueryable<Store.Stores> StoresNamed(string name) => Stores.Where(s => string.IsNullOrEmpty(name) || s.Name.Contains(name));
     }
 
     public static partial class StoreMapper
@@ -115,7 +117,7 @@ namespace QuaviNia.XTime.Store.Store.Admin
 
         public Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input)
         {
-            var query = Db.Stores.Where(s => string.IsNullOrEmpty(input.Name) || s.Name.Contains(input.Name))
+            var query = Db.StoresNamed(input.Name)
                 .OrderByDescending(s => s.CreationTime);
             return PageAsync(query, input, s => s.ToPageDto());
         }
@@ -161,7 +163,7 @@ namespace QuaviNia.XTime.Store.Store.Public
         : StoreAppService(db, httpContextAccessor), IStoresPublicAppService, ITransientDependency
     {
         public Task<PagedResultDto<StoresPageDto>> GetPageAsync(StoresPageRequestDto input) =>
-            PageAsync(Db.Stores.Where(s => string.IsNullOrEmpty(input.Name) || s.Name.Contains(input.Name))
+            PageAsync(Db.StoresNamed(input.Name)
                 .OrderByDescending(s => s.IsTop).ThenByDescending(s => s.CreationTime), input, s => s.ToPageDto());
 
         public Task<PagedResultDto<StoresSpecialColumnsPageResponseDto>> GetSpecialColumnPageAsync(StoresPageRequestDto input) =>
