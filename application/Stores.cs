@@ -171,9 +171,6 @@ namespace QuaviNia.XTime.Store.Store.Public
 
         public async Task<StoresDto> SelectAsync(Guid id) => (await GetOrNotFoundAsync(Db.Stores, id)).ToDto();
 
-        /// <summary>
-        /// One UPDATE statement, so the controller's un-awaited call needs no tracked entity.
-        /// </summary>
         public Task UpdateViewCountAsync(Guid id, int count)
         {
             return Db.Stores.Where(s => s.Id == id).ExecuteUpdateAsync(s => s.SetProperty(x => x.ViewCount, x => x.ViewCount + count));

@@ -72,7 +72,7 @@ public class StoreTests(StoreApiFactory factory)
         var (staff, storeId) = await factory.NewShopAsync();
         var userId = Get(await (await factory.CustomerAsync(storeId)).SendAsync("GET", App + "customer/current"), "userId");
         var id = First(await staff.SendAsync("GET", Staff + "store-customers/page"));
-        await staff.SendAsync("PUT", Staff + $"store-customers/{id}?userId={userId}", new { name = "Bo", remark = "vip" });
+        await staff.SendAsync("PUT", Staff + $"store-customers/{userId}", new { name = "Bo", remark = "vip" });
         Assert.Equal("vip", Get(await staff.SendAsync("GET", Staff + $"store-customers/{id}"), "remark"));
         var channelId = Guid.NewGuid().ToString();
         var code = Get(await staff.SendAsync("GET", Staff + $"store-customers/invite?channelId={channelId}"), "code");

@@ -47,12 +47,11 @@ public class StoreCustomersStoreController : StoreController
     }
 
     /// <summary>
-    /// The parameter is named userId, not id, so the route segment does not fill it; it binds from
-    /// the query string.
+    /// The "{id}" route segment is the customer's user id.
     /// </summary>
     [HttpPut, Route("{id}")]
     [Authorize("Store.Store.StoreCustomers.Update")]
-    public virtual async Task<StoreCustomersUpdateResponseDto> UpdateAsync(Guid userId, StoreCustomersUpdateDto input)
+    public virtual async Task<StoreCustomersUpdateResponseDto> UpdateAsync([FromRoute(Name = "id")] Guid userId, StoreCustomersUpdateDto input)
     {
         return await _storeCustomersStoreAppService.UpdateAsync(userId, input);
     }

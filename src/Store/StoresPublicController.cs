@@ -47,7 +47,7 @@ public class StoresPublicController : StoreController
         // The shop is loaded first, so an id the service rejects fails before any view is counted.
         var res = await _storesPublicAppService.SelectAsync(id).ConfigureAwait(false);
         // Each detail request adds exactly one to the view count of the shop.
-        _storesPublicAppService.UpdateViewCountAsync(id, 1);
+        await _storesPublicAppService.UpdateViewCountAsync(id, 1).ConfigureAwait(false);
         return (res);
     }
 }
