@@ -124,10 +124,10 @@ namespace QuaviNia.XTime.Store.User.App
         }
     }
 
-    public class CumtomersAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor)
-        : StoreAppService(db, httpContextAccessor), ICumtomersAppService, ITransientDependency
+    public class CustomersAppService(StoreDbContext db, IHttpContextAccessor httpContextAccessor)
+        : StoreAppService(db, httpContextAccessor), ICustomersAppService, ITransientDependency
     {
-        public async Task<StoreCustomersDto> GetCurrentCumtomerAsync()
+        public async Task<StoreCustomersDto> GetCurrentCustomerAsync()
         {
             var userId = CurrentUserId;
             var customer = await Db.StoreCustomers.OrderBy(c => c.CreationTime).FirstOrDefaultAsync(c => c.UserId == userId)

@@ -18,9 +18,9 @@ namespace QuaviNia.XTime.Store.User.App
         Task<RegisterStoreCustomerResponseDto> RegisterCustomerAsync(RegisterStoreCustomerRequestDto input);
     }
 
-    public interface ICumtomersAppService
+    public interface ICustomersAppService
     {
-        Task<StoreCustomersDto> GetCurrentCumtomerAsync();
+        Task<StoreCustomersDto> GetCurrentCustomerAsync();
     }
 }
 

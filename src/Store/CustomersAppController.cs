@@ -15,15 +15,11 @@ namespace QuaviNia.XTime.Store.Store
     [Route("api/store/app/customer")]
     public class CustomersAppController : StoreController
     {
-        /// <summary>
-        /// Misspelled service name is kept as declared; renaming it here requires renaming the
-        /// interface and its registration together.
-        /// </summary>
-        private readonly ICumtomersAppService _cumtomersAppService;
+        private readonly ICustomersAppService _customersAppService;
 
-        public CustomersAppController(ICumtomersAppService cumtomersAppService)
+        public CustomersAppController(ICustomersAppService customersAppService)
         {
-            _cumtomersAppService = cumtomersAppService;
+            _customersAppService = customersAppService;
         }
 
         /// <summary>
@@ -31,11 +27,11 @@ namespace QuaviNia.XTime.Store.Store
         /// </summary>
         [HttpGet]
         [Route("current")]
-        public virtual async Task<ResponseData<StoreCustomersDto>> GetCurrentCumtomerAsync()
+        public virtual async Task<ResponseData<StoreCustomersDto>> GetCurrentCustomerAsync()
         {
             // The service decides which customer belongs to the signed-in user; class-level
             // Authorize rejects anonymous callers before this runs.
-            return await _cumtomersAppService.GetCurrentCumtomerAsync().ConfigureAwait(false);
+            return await _customersAppService.GetCurrentCustomerAsync().ConfigureAwait(false);
         }
     }
 }

@@ -16,19 +16,19 @@ namespace QuaviNia.XTime.Store.User;
 [Route("api/store/app/customer")]
 public class CustomersAppController : StoreController
 {
-    private readonly ICumtomersAppService _cumtomersAppService;
+    private readonly ICustomersAppService _customersAppService;
 
-    public CustomersAppController(ICumtomersAppService cumtomersAppService)
+    public CustomersAppController(ICustomersAppService customersAppService)
     {
-        _cumtomersAppService = cumtomersAppService;
+        _customersAppService = customersAppService;
     }
 
     /// <summary>
     /// Resolves the customer from the current login, so the route takes no id.
     /// </summary>
     [HttpGet, Route("current")]
-    public virtual async Task<StoreCustomersDto> GetCurrentCumtomerAsync()
+    public virtual async Task<StoreCustomersDto> GetCurrentCustomerAsync()
     {
-        return await _cumtomersAppService.GetCurrentCumtomerAsync();
+        return await _customersAppService.GetCurrentCustomerAsync();
     }
 }
