@@ -9,8 +9,7 @@ using QuaviNia.XTime.Store.Advert.Store.Dtos;
 namespace QuaviNia.XTime.Store.Advert
 {
     /// <summary>
-    /// Only read access is exposed here, and it needs the StoreAdverts policy. The folder is named
-    /// AdminApi, but the route and policy are the store ones.
+    /// Only read access is exposed here, and it needs the StoreAdverts policy.
     /// </summary>
     [Area("store")]
     [RemoteService(Name = "Store")]

@@ -8,19 +8,18 @@ using QuaviNia.XTime.Store.Advert.Public.Dtos;
 namespace QuaviNia.XTime.Store.Advert
 {
     /// <summary>
-    /// No Authorize attribute, so advert paging is anonymous. The field name says store, but it
-    /// holds the public service.
+    /// No Authorize attribute, so advert paging is anonymous.
     /// </summary>
     [Area("store")]
     [RemoteService(Name = "Store")]
     [Route("api/store/public/store-adverts")]
     public class AdvertsPublicController
     {
-        private IAdvertsPublicAppService _advertsStoreAppService;
+        private IAdvertsPublicAppService _advertsPublicAppService;
 
-        public AdvertsPublicController(IAdvertsPublicAppService advertsStoreAppService)
+        public AdvertsPublicController(IAdvertsPublicAppService advertsPublicAppService)
         {
-            _advertsStoreAppService = advertsStoreAppService;
+            _advertsPublicAppService = advertsPublicAppService;
         }
 
         /// <summary>
@@ -30,7 +29,7 @@ namespace QuaviNia.XTime.Store.Advert
         [Route("page")]
         public async Task<PagedResultDto<AdvertsPageResponseDto>> GetPageAsync(AdvertsPageRequestDto input)
         {
-            return await _advertsStoreAppService.GetPageAsync(input);
+            return await _advertsPublicAppService.GetPageAsync(input);
         }
     }
 }

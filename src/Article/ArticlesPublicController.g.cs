@@ -12,11 +12,11 @@ namespace QuaviNia.XTime.Store.Article
     [Route("api/store/public/store-articles")]
     public class ArticlesPublicController
     {
-        private IArticlesPublicAppService _articlesStoreAppService;
+        private IArticlesPublicAppService _articlesPublicAppService;
 
-        public ArticlesPublicController(IArticlesPublicAppService articlesStoreAppService)
+        public ArticlesPublicController(IArticlesPublicAppService articlesPublicAppService)
         {
-            _articlesStoreAppService = articlesStoreAppService;
+            _articlesPublicAppService = articlesPublicAppService;
         }
         /// <summary>
         /// 获取详情
@@ -27,7 +27,7 @@ namespace QuaviNia.XTime.Store.Article
         [Route("{id}")]
         public async Task<ArticlesDto> SelectAsync(Guid id)
         {
-            return await _articlesStoreAppService.SelectAsync(id).ConfigureAwait(false);
+            return await _articlesPublicAppService.SelectAsync(id).ConfigureAwait(false);
         }
         /// <summary>
         /// 获取分页
@@ -38,7 +38,7 @@ namespace QuaviNia.XTime.Store.Article
         [Route("page")]
         public async Task<PagedResultDto<QuaviNia.XTime.Store.Article.Public.Dtos.ArticlesPageDto>> GetPageAsync(QuaviNia.XTime.Store.Article.Public.Dtos.ArticlesPageRequestDto input)
         {
-            return await _articlesStoreAppService.GetPageAsync(input).ConfigureAwait(false);
+            return await _articlesPublicAppService.GetPageAsync(input).ConfigureAwait(false);
         }
     }
 }

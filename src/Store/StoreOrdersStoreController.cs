@@ -21,11 +21,11 @@ namespace QuaviNia.XTime.Store.Store;
 public class StoreOrdersStoreController : StoreController
 {
 
-    private readonly IStoreOrdersStoreService _storeOrdersAdminService;
+    private readonly IStoreOrdersStoreService _storeOrdersStoreService;
 
-    public StoreOrdersStoreController(IStoreOrdersStoreService storeOrdersAdminService)
+    public StoreOrdersStoreController(IStoreOrdersStoreService storeOrdersStoreService)
     {
-        _storeOrdersAdminService = storeOrdersAdminService;
+        _storeOrdersStoreService = storeOrdersStoreService;
     }
 
     /// <summary>
@@ -37,7 +37,7 @@ public class StoreOrdersStoreController : StoreController
     public async Task<PagedResultDto<OrdersPageResponseDto>> GetOrdersPageAsync(OrdersPageRequestDto input)
     {
         // Query string bound paging request.
-        return await _storeOrdersAdminService.GetOrdersPageAsync(input).ConfigureAwait(false);
+        return await _storeOrdersStoreService.GetOrdersPageAsync(input).ConfigureAwait(false);
     }
     /// <summary>
     /// 修改订单状态
@@ -51,7 +51,7 @@ public class StoreOrdersStoreController : StoreController
     public async Task<OrderCreateUpdateResponseDto> UpdateOrderStatusAsync(Guid id, UpdateOrderStatusRequestDto input)
     {
         // The route id is the order id; the body holds the target status.
-        return await _storeOrdersAdminService.UpdateOrderStatusAsync(id, input).ConfigureAwait(false);
+        return await _storeOrdersStoreService.UpdateOrderStatusAsync(id, input).ConfigureAwait(false);
     }
     /// <summary>
     /// 备注订单
@@ -65,7 +65,7 @@ public class StoreOrdersStoreController : StoreController
     public async Task<OrderCreateUpdateResponseDto> UpdateOrderRemarkAsync(Guid id, UpdateOrderRemarkRequestDto input)
     {
         // The route id is passed to the service as the order id.
-        return await _storeOrdersAdminService.UpdateOrderRemarkAsync(id, input).ConfigureAwait(false);
+        return await _storeOrdersStoreService.UpdateOrderRemarkAsync(id, input).ConfigureAwait(false);
     }
     /// <summary>
     /// 修改订单价格
@@ -79,7 +79,7 @@ public class StoreOrdersStoreController : StoreController
     public async Task<OrderCreateUpdateResponseDto> UpdateOrderPriceAsync(Guid id, UpdateOrderPriceRequestDto input)
     {
         // Price changes go through the same update policy as status and remark changes.
-        return await _storeOrdersAdminService.UpdateOrderPriceAsync(id, input).ConfigureAwait(false);
+        return await _storeOrdersStoreService.UpdateOrderPriceAsync(id, input).ConfigureAwait(false);
     }
     /// <summary>
     /// 修改订单收获地址
@@ -93,7 +93,7 @@ public class StoreOrdersStoreController : StoreController
     public async Task<OrderCreateUpdateResponseDto> UpdateOrderAddressAsync(Guid id, UpdateOrderAddressRequestDto input)
     {
         // Replaces the delivery address on the given order.
-        return await _storeOrdersAdminService.UpdateOrderAddressAsync(id, input).ConfigureAwait(false);
+        return await _storeOrdersStoreService.UpdateOrderAddressAsync(id, input).ConfigureAwait(false);
     }
     /// <summary>
     /// 获取订单详情
@@ -105,7 +105,7 @@ public class StoreOrdersStoreController : StoreController
     public async Task<OrdersDto> GetOrderAsync(Guid id)
     {
         // Same {id} template as the close action below; the HTTP verb alone tells them apart.
-        return await _storeOrdersAdminService.GetOrderAsync(id).ConfigureAwait(false);
+        return await _storeOrdersStoreService.GetOrderAsync(id).ConfigureAwait(false);
     }
     /// <summary>
     /// 关闭订单
@@ -119,7 +119,7 @@ public class StoreOrdersStoreController : StoreController
     {
         // A PUT on the bare {id} closes the order, with no body. The result is a plain string
         // rather than an order DTO.
-        return await _storeOrdersAdminService.CloseOrderAsync(id).ConfigureAwait(false);
+        return await _storeOrdersStoreService.CloseOrderAsync(id).ConfigureAwait(false);
     }
 
 }
