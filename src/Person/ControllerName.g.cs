@@ -93,26 +93,24 @@ namespace QuaviNia.XTime.Store.Grants
             {
                 var tenantId = Guid.Parse(applicationClientId);
                 var storeId = Guid.Empty;
-                if (!                string.IsNullOrEmpty(storeIdStr))
+                if (!string.IsNullOrEmpty(storeIdStr))
                 {
                     storeId = Guid.Parse(storeIdStr);
-                };
+                }
 
 
 
-                var iUserResponse = await _grantAppService.GetCustomerForWeChat(tenantId, inviter, code,storeId).ConfigureAwait(false);
+                var iUser = await _grantAppService.GetCustomerForWeChat(tenantId, inviter, code,storeId).ConfigureAwait(false);
 
-                _logger.LogInformation($"iUserResponse:{iUserResponse}");
+                _logger.LogInformation($"iUser:{iUser}");
 
-                if (iUserResponse == null)
+                if (iUser == null)
                 {
                     return Forbid(new AuthenticationProperties(new Dictionary<string, string>
                     {
                         [OpenIddictServerAspNetCoreConstants.Properties.Error] = $"微信快捷登录失败 Code:{code}",
                     }), OpenIddictServerAspNetCoreDefaults.AuthenticationScheme);
                 }
-
-                var iUser = iUserResponse;
 
                 _logger.LogInformation($"GetCustomerForWeChat完毕,UserId:{iUser}");
 

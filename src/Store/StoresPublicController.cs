@@ -48,6 +48,6 @@ public class StoresPublicController : StoreController
         var res = await _storesPublicAppService.SelectAsync(id).ConfigureAwait(false);
         // Each detail request adds exactly one to the view count of the shop.
         await _storesPublicAppService.UpdateViewCountAsync(id, 1).ConfigureAwait(false);
-        return (res);
+        return res;
     }
 }
