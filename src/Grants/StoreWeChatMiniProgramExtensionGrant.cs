@@ -9,53 +9,13 @@ using Microsoft.IdentityModel.Tokens;
 using OpenIddict.Abstractions;
 using OpenIddict.Server.AspNetCore;
 using Volo.Abp;
-using Volo.Abp.Application.Dtos;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.Identity;
 using Volo.Abp.MultiTenancy;
 using Volo.Abp.OpenIddict.Controllers;
 using Volo.Abp.OpenIddict.ExtensionGrantTypes;
 using Volo.Abp.Security.Claims;
-using QuaviNia.XTime.Store.Common.Public.Dtos;
-using QuaviNia.XTime.Store.Person.Public.Dtos;
 
-namespace QuaviNia.XTime.Store.Person
-{
-    [Area("store")]
-    [RemoteService(Name = "Store")]
-    [Route("api/store/public/personages")]
-    public class PersonagesPublicController : StoreController
-    {
-        private IPersonagesPublicAppService _personagesPublicAppService;
-
-        public PersonagesPublicController(IPersonagesPublicAppService personagesPublicAppService)
-        {
-            _personagesPublicAppService = personagesPublicAppService;
-        }
-
-		/// <summary>
-        /// 获取分面信息列表
-        /// </summary>
-        /// <param name="input">分页参数</param>
-        [HttpGet]
-        [Route("page")]
-        public virtual async Task<PagedResultDto<PersonagesPageResponseDto>> GetPageAsync(PersonagesPageRequestDto input)
-        {
-            return await _personagesPublicAppService.GetPageAsync(input).ConfigureAwait(false);
-        }
-
-        /// <summary>
-        /// 获取专题栏目分面信息列表
-        /// </summary>
-        /// <param name="input">分页参数</param>
-        [HttpGet]
-        [Route("special-column-page")]
-        public virtual async Task<PagedResultDto<PersonageSpecialColumnsPageResponseDto>> GetSpecialColumnPageAsync(PersonagesPageRequestDto input)
-        {
-            return await _personagesPublicAppService.GetSpecialColumnPageAsync(input).ConfigureAwait(false);
-        }
-    }
-}
 namespace QuaviNia.XTime.Store.Grants
 {
     public class StoreWeChatMiniProgramExtensionGrant : AbpOpenIdDictControllerBase, ITokenExtensionGrant, ITransientDependency
@@ -169,33 +129,6 @@ namespace QuaviNia.XTime.Store.Grants
             identity.AddClaim(new Claim(AbpClaimTypes.TenantId, _currentTenant.Id.ToString()));
 
             return new ClaimsPrincipal(identity);
-        }
-    }
-}
-namespace QuaviNia.XTime.Store.Common
-{
-    [Area("store")]
-    [RemoteService(Name = "Store")]
-    [Route("api/store/public/channel-tags")]
-    public class ChannelTagsPublicController : StoreController
-    {
-        private readonly IChannelTagsPublicAppService _channelTagPublicAppService;
-
-
-        public ChannelTagsPublicController(IChannelTagsPublicAppService channelTagPublicAppService)
-        {
-            _channelTagPublicAppService = channelTagPublicAppService;
-        }
-
-        /// <summary>
-        /// 获取列表
-        /// </summary>
-        /// <param name="input">分页参数</param>
-        [HttpGet]
-        [Route("page")]
-        public async Task<PagedResultDto<ChannelTagsPageDto>> GetPageAsync(ChannelTagsPageRequestDto input)
-        {
-            return await _channelTagPublicAppService.GetPageAsync(input).ConfigureAwait(false);
         }
     }
 }
